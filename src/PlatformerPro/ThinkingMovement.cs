@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace PlatformerPro {
+  public class ThinkingMovement : SpecialMovement {
+
+    private StateController m_stateController;
+
+    public ThinkingMovement() {
+    }
+
+    /// <summary>
+    /// The StateController is looked up as a component on the ApplicationController object, not
+    /// through getController.
+    /// </summary>
+    public override Movement Init(Character character) {
+      ApplicationController applicationController = Singleton<ApplicationController>.Instance;
+      m_stateController = applicationController.GetComponent<StateController>();
+      return base.Init(character);
+    }
+
+    /// <summary>
+    /// The move takes over only during GAME_CHOICE and plays the IDLE_ALT0 animation while it does.
+    /// </summary>
+    public override bool WantsSpecialMove() {
+      return m_stateController.currentState == StateDefinition.GAME_CHOICE;
+    }
+
+    public override AnimationState AnimationState {
+      get {
+        return AnimationState.IDLE_ALT0;
+      }
+    }
+  }
+}
