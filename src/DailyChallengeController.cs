@@ -86,10 +86,9 @@ public class DailyChallengeController : ZennoMexController {
         // not offered for purchase.
         int getUnpurchasedFlashlightCount = playerData.flashlightStates.Count(x => !x.purchased && !x.locked);
         int getUnpurchasedCharmCount = playerData.charmData.charmStates.Count(x => !x.purchased && !x.hidden);
-        // Upgradeable means level below upgrades minus one, for example upgrades 5 allows levels 0
-        // to 3.
-        int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level < (x.upgrades - 1)));
-        int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level < (x.upgrades - 1)));
+        // Upgradeable means level at most upgrades: levels start at 1 and go to upgrades + 1.
+        int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
+        int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
         // Candy and curse are always available; each later type adds one slot when it applies.
         int arbitraryNumber = 2;
         arbitraryNumber += getUnpurchasedFlashlightCount > 0 ? 1 : 0;
@@ -175,8 +174,8 @@ public class DailyChallengeController : ZennoMexController {
             DailyChallengeState challenge = new DailyChallengeState();
             int getUnpurchasedFlashlightCount = playerData.flashlightStates.Count(x => !x.purchased && !x.locked);
             int getUnpurchasedCharmCount = playerData.charmData.charmStates.Count(x => !x.purchased && !x.hidden);
-            int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level < (x.upgrades - 1)));
-            int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level < (x.upgrades - 1)));
+            int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
+            int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
             // Same slot counting as in reloadDailyChallenges; change both together.
             int arbitraryNumber = 2;
             arbitraryNumber += getUnpurchasedFlashlightCount > 0 ? 1 : 0;

@@ -388,7 +388,7 @@ public class FlashlightScreen : ZennoMexView
         m_singleBossButton.onClick.AddListener(OnSingleBossPressed);
         m_cycleGameModeRight.onClick.AddListener(OnCycleGameModeRight);
         m_cycleGameModeLeft.onClick.AddListener(OnCycleGameModeLeft);
-        m_storeButton.onClick.AddListener(OnPurchaseFlashlightPressed);
+        m_storeButton.onClick.AddListener(OnStorePressed);
         m_dailyChallengesButton.onClick.AddListener(OnDailyChallengesButton);
         m_settingsButton.onClick.AddListener(OnSettingsPressed);
         m_nextButton.onClick.AddListener(OnNextButton);
@@ -411,7 +411,7 @@ public class FlashlightScreen : ZennoMexView
         m_singleBossButton.onClick.RemoveListener(OnSingleBossPressed);
         m_cycleGameModeRight.onClick.RemoveListener(OnCycleGameModeRight);
         m_cycleGameModeLeft.onClick.RemoveListener(OnCycleGameModeLeft);
-        m_storeButton.onClick.RemoveListener(OnPurchaseFlashlightPressed);
+        m_storeButton.onClick.RemoveListener(OnStorePressed);
         m_dailyChallengesButton.onClick.RemoveListener(OnDailyChallengesButton);
         m_settingsButton.onClick.RemoveListener(OnSettingsPressed);
         m_nextButton.onClick.RemoveListener(OnNextButton);

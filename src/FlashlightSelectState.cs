@@ -197,6 +197,9 @@ public class FlashlightSelectState : ZennoMexState
 	void removeListeners()
 	{
 		m_flashlightScreen.playPressedAction -= OnPlayPressed;
+		m_flashlightScreen.bossRushAction -= OnBossRushPressed;
+		m_flashlightScreen.singleRoomAction -= OnSingleRoomPressed;
+		m_flashlightScreen.singleBossAction -= OnSingleBossPressed;
 		m_flashlightScreen.storePressedAction -= OnStorePressed;
 		m_flashlightScreen.backPressedAction -= OnBackPressed;
 		m_flashlightScreen.sharePressedAction -= OnSharePressed;

@@ -67,11 +67,16 @@ public class GameCompleteScreen : ZennoMexView
 
 		m_doubleSoulsPopup.initialize();
 
-		// Paired with removeListeners; opening again without removing first adds each handler
-		// twice.
+		// Paired with removeListeners in close.
 		addListeners();
 
 		StartCoroutine(completeSequence());
+	}
+
+	public override void close()
+	{
+		removeListeners();
+		base.close();
 	}
 
 	private IEnumerator completeSequence()

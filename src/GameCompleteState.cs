@@ -23,6 +23,7 @@ public class GameCompleteState : ZennoMexState
 
 	public override void exit()
 	{
+		removeListeners();
 		base.exit();
 	}
 

@@ -72,7 +72,7 @@ public class GameController : ZennoMexController {
 		if (m_gameState.currentRoom.Equals(GDEItemKeys.Room_HauntedRoom)) {
 			m_gameState.currentRoomIndex = 0;
 			m_gameState.totalRoomsCleared = 0;
-		} else if (m_gameState.currentRoom.Equals(GDEItemKeys.Room_EvilRoom)) {
+		} else if (m_gameState.currentRoom.Equals(GDEItemKeys.Room_HellRoom)) {
 			m_gameState.currentRoomIndex = 2;
 			m_gameState.totalRoomsCleared = 1;
 		} else if (m_gameState.currentRoom.Equals(GDEItemKeys.Room_UndeadRoom)) {
@@ -278,8 +278,7 @@ public class GameController : ZennoMexController {
 		m_gameState.chainDrainMultiplier *= treasureData.chainDrainMultiplier;
 		m_gameState.heartFillMultiplier *= treasureData.heartFillMultiplier;
 		m_gameState.heartDrainMultiplier *= treasureData.heartDrainMultiplier;
-		// This squares the current physical multiplier instead of reading treasure data.
-		m_gameState.physicalDamageMultipler *= m_gameState.physicalDamageMultipler;
+		m_gameState.physicalDamageMultipler *= treasureData.physicalDamageMultiplier;
 		m_gameState.fireDamageMultiplier *= treasureData.fireDamageMultiplier;
 		m_gameState.poisonDamageMultiplier *= treasureData.poisonDamageMultiplier;
 		m_gameState.poisonBody = m_gameState.poisonBody || treasureData.poisonBody;
@@ -410,7 +409,7 @@ public class GameController : ZennoMexController {
 		}
 
 		GDEPickupData pickupData = new GDEPickupData(pickupType);
-		PickupEntity newPickup = m_currentRoom.spawnEntity<PickupEntity>(pickupData.prefab, playFx: true);
+		PickupEntity newPickup = m_currentRoom.spawnEntity<PickupEntity>(pickupData.prefab, p_sendMessage: true);
 		if (newPickup) {
 			newPickup.initialize();
 			newPickup.setPickupData(pickupData);

@@ -26,14 +26,17 @@ public class GamePauseState : ZennoMexState
 	public override void exit()
     {
         GameTime.timeScale = 1f;
+		m_pauseScreen.playAction -= OnPlayButton;
+		m_pauseScreen.restartAction -= OnRestartButton;
+		m_pauseScreen.exitAction -= OnExitButton;
+		m_pauseScreen.settingsAction -= OnSettingsButton;
         base.exit();
 	}
 	
 	private void OnPlayButton()
 	{
 		m_gameHud.OnUnpause();
-		// Only the play handler is removed here; the other button handlers stay attached to the
-		// pause screen.
+		// The other button handlers come off when the state exits.
 		m_pauseScreen.playAction -= OnPlayButton;
 		m_viewController.close(ViewDefinition.PAUSE_SCREEN);
 		

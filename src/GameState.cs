@@ -156,6 +156,7 @@ public class GameState
         physicalDamageMultipler = 1.0f;
         fireDamageMultiplier = 1.0f;
         poisonDamageMultiplier = 1.0f;
+        projectileDamageMultiplier = 1.0f;
 
         speedMultiplier = 1.0f;
 

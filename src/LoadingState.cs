@@ -27,8 +27,10 @@ public class LoadingState : ZennoMexState
 
 	private IEnumerator restorePurchases()
 	{
-		// Purchases count as confirmed immediately, so loading waits only on data and the splash.
-		m_purchasesConfirmed = true;
+		InAppPurchasing.PurchaseCompleted += OnPurchasesComplete;
+		InAppPurchasing.RestoreCompleted += OnRestoreComplete;
+		InAppPurchasing.RestoreFailed += OnRestoreComplete;
+		InAppPurchasing.RestorePurchases();
 		yield break;
 	}
 
@@ -43,8 +45,8 @@ public class LoadingState : ZennoMexState
 
 	private void OnPurchasesComplete(IAPProduct p_product)
 	{
-		// Product ids must match the store ids exactly; unknown ids change nothing.
-		switch(p_product.Id)
+		// Product names must match the store names exactly; unknown names change nothing.
+		switch(p_product.Name)
 		{
 			case "Remove Ads":
 				m_dataController.playerData.adsRemoved = true;

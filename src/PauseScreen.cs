@@ -112,9 +112,7 @@ public class PauseScreen : ZennoMexView
 
     public override void close()
     {
-        removeListeners();
-
-        base.close();
+        transitionOut();
     }
 
     /// <summary>
@@ -296,7 +294,7 @@ public class PauseScreen : ZennoMexView
 
         animateCharmBracket();
 
-        FlashlightUpgrade flashlightUpgrade = FlashlightUtils.getFlashlightUpgrade(m_currentFlashlightState.id, m_currentFlashlightState.level);
+        GameDataEditor.GDEFlashlightUpgradesData flashlightUpgrade = FlashlightUtils.getFlashlightUpgrade(m_currentFlashlightState.id, m_currentFlashlightState.level);
         m_infoLabel.text = flashlightUpgrade.description;
 
         Vector2 end = m_flashlightButton.getRect().anchoredPosition;

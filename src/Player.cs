@@ -657,7 +657,7 @@ public class Player : Entity
 	private bool isPointerOverUIObject()
 	{
 		PointerEventData eventDataCurrentPosition = new PointerEventData(EventSystem.current);
-		eventDataCurrentPosition.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+		eventDataCurrentPosition.position = new Vector2(UnityEngine.Input.mousePosition.x, UnityEngine.Input.mousePosition.y);
 		List<RaycastResult> results = new List<RaycastResult>();
 		EventSystem.current.RaycastAll(eventDataCurrentPosition, results);
 		return results.Count > 0;
@@ -744,7 +744,7 @@ public class Player : Entity
             }
             if (frame == 33)
             {
-                m_effectsController.ScreenFlashInstant("#fd87b8".ToColor());
+                m_effectsController.ScreenFlashInstant("#b34ceb".ToColor());
             }
             if (frame == 34)
             {

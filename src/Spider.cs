@@ -149,7 +149,7 @@ public class Spider : EnemyEntity {
 					{
 						rotation = 90f;
 					}else{
-						rotation = 180f;
+						rotation = 270f;
 					}
 				}
 			}

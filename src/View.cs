@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the screens and popups that ViewController opens. initialize runs once, when the view is
+/// first made; open and close each time; update every frame while the view is open.
+/// </summary>
+public class View : MonoBehaviour
+{
+	protected ApplicationController m_controller;
+	protected ViewController m_viewController;
+	protected StateController m_stateController;
+
+	/// <summary>
+	/// Tall screens (19.5:9 and up) leave room for the notch.
+	/// </summary>
+	protected bool m_iPhoneX
+	{
+		get { return (float)Screen.height / Screen.width > 2.1f; }
+	}
+
+	/// <summary>
+	/// The phone's back button, which reaches the game as Escape.
+	/// </summary>
+	protected bool backButtonPressed
+	{
+		get { return Input.GetKeyDown(KeyCode.Escape); }
+	}
+
+	public View()
+	{
+	}
+
+	public virtual void initialize(ApplicationController p_controller)
+	{
+		m_controller = p_controller;
+		m_viewController = p_controller.getController<ViewController>();
+		m_stateController = p_controller.getController<StateController>();
+	}
+
+	public virtual void open()
+	{
+	}
+
+	public virtual void close()
+	{
+		gameObject.SetActive(false);
+	}
+
+	public virtual void update(float p_delta)
+	{
+	}
+}
