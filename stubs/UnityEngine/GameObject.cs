@@ -1,0 +1,127 @@
+// Stand-in for Unity's UnityEngine.GameObject: a named object with a transform (always a RectTransform here),
+// components, active state and a scene; AddComponent wires placeholder fields and runs Awake/OnEnable.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> m_components = new List<Component>();
+		internal bool m_activeSelf = true;
+		internal bool m_asset;
+		internal string m_scene;
+		private readonly RectTransform m_transform;
+
+		public string tag { get; set; } = "Untagged";
+		public int layer { get; set; }
+
+		public GameObject() : this("New Game Object") { }
+
+		public GameObject(string name) : this(name, new Type[0]) { }
+
+		public GameObject(string name, params Type[] components)
+		{
+			this.name = name;
+			m_transform = (RectTransform)Engine.construct(typeof(RectTransform), this);
+			m_components.Add(m_transform);
+			Engine.register(this);
+			foreach (Type t in components) AddComponent(t);
+		}
+
+		public Transform transform { get { return m_transform; } }
+
+		public GameObject gameObject { get { return this; } }
+
+		public bool activeSelf { get { return m_activeSelf; } }
+
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (!m_activeSelf) return false;
+				Transform parent = m_transform.parent;
+				return ReferenceEquals(parent, null) || parent.gameObject.activeInHierarchy;
+			}
+		}
+
+		public UnityEngine.SceneManagement.Scene scene
+		{
+			get { return new UnityEngine.SceneManagement.Scene(m_transform.root.gameObject.m_scene); }
+		}
+
+		public void SetActive(bool value)
+		{
+			if (m_activeSelf == value) return;
+			m_activeSelf = value;
+			Engine.refresh(this);
+		}
+
+		public bool CompareTag(string tag) { return this.tag == tag; }
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+		public Component AddComponent(Type componentType) { return Engine.addComponent(this, componentType); }
+
+		public T GetComponent<T>()
+		{
+			foreach (Component c in m_components) if (c is T found) return found;
+			return default(T);
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in m_components) if (type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			List<T> list = new List<T>();
+			foreach (Component c in m_components) if (c is T found) list.Add(found);
+			return list.ToArray();
+		}
+
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) return default(T);
+			T own = GetComponent<T>();
+			if (own != null) return own;
+			for (int i = 0; i < m_transform.childCount; i++)
+			{
+				T found = m_transform.GetChild(i).gameObject.GetComponentInChildren<T>(includeInactive);
+				if (found != null) return found;
+			}
+			return default(T);
+		}
+
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			collect(list, includeInactive);
+			return list.ToArray();
+		}
+
+		private void collect<T>(List<T> p_list, bool p_includeInactive)
+		{
+			if (!p_includeInactive && !activeInHierarchy) return;
+			foreach (Component c in m_components) if (c is T found) p_list.Add(found);
+			for (int i = 0; i < m_transform.childCount; i++)
+				m_transform.GetChild(i).gameObject.collect(p_list, p_includeInactive);
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = m_transform; !ReferenceEquals(t, null); t = t.parent)
+			{
+				T found = t.gameObject.GetComponent<T>();
+				if (found != null) return found;
+			}
+			return default(T);
+		}
+	}
+}

@@ -1,0 +1,18 @@
+// Stand-in for Unity's UnityEngine.Quaternion: a stored rotation (no rotation maths is needed by the callers).
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Quaternion
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.SpriteRenderer: holds its sprite and tint; nothing is drawn.
+namespace UnityEngine
+{
+	public class SpriteRenderer : Renderer
+	{
+		private Sprite m_sprite;
+		private Color m_color = Color.white;
+
+		public Sprite sprite { get { return m_sprite; } set { m_sprite = value; } }
+		public Color color { get { return m_color; } set { m_color = value; } }
+	}
+}
