@@ -136,6 +136,13 @@ public class DataController : Controller
 		// again.
 		m_dataLoaded = false;
 
+		if (m_enableCloudSave) {
+			m_popup = m_viewController.open<GenericPopupChoice> (ViewDefinition.GENERIC_POPUP_CHOICE);
+			EasyMobile.GameServices.UserLoginSucceeded += OnUserLoginSuccessAndroid;
+			EasyMobile.GameServices.UserLoginFailed += OnUserLoginFailedAndroid;
+			EasyMobile.GameServices.Init ();
+			return;
+		}
 		openLocalSave ();
 	}
 

@@ -364,6 +364,7 @@ public class GameContinueState : ZennoMexState
 		m_dataController.playerData.totalRunsCompleted++;
 		m_dataController.save();
 
+		m_stateController.changeState(StateDefinition.GAME_OVER);
 		m_gameController.StartCoroutine(transitionToFlashlightScreen());
 	}
 

@@ -164,7 +164,7 @@ public class GameExitRoomState : ZennoMexState
 			yield return null;
 		}
 		
-		m_stateController.changeState(StateDefinition.GAME_ENTER_ROOM);
+		m_stateController.changeState(m_gameController.gameState.gameComplete ? StateDefinition.GAME_COMPLETE : StateDefinition.GAME_ENTER_ROOM);
 	}
     /// <summary>
     /// Keyframe callback for the eat-souls clip: frame 3 throws the soul toward the player, frame

@@ -22,7 +22,7 @@ namespace PlatformerPro {
     /// The move takes over only during GAME_CHOICE and plays the IDLE_ALT0 animation while it does.
     /// </summary>
     public override bool WantsSpecialMove() {
-      return m_stateController.currentState == StateDefinition.GAME_CHOICE;
+      return m_stateController.currentState == StateDefinition.GAME_TREASURE_THINK;
     }
 
     public override AnimationState AnimationState {

@@ -440,6 +440,7 @@ namespace UnityEngine
 			go.m_activeSelf = p_source.m_activeSelf;
 			go.tag = p_source.tag;
 			go.layer = p_source.layer;
+			go.m_placeholder = p_source.m_placeholder;
 			if (!ReferenceEquals(p_parent, null)) go.transform.setParentInternal(p_parent);
 			go.transform.copyFrom(p_source.transform);
 			p_map[p_source] = go;
@@ -544,6 +545,7 @@ namespace UnityEngine
 			name = name.Substring(0, name.Length - "Prefab".Length);
 			name = name.Length > 0 ? char.ToUpperInvariant(name[0]) + name.Substring(1) : name;
 			GameObject prefab = Resources.Load<GameObject>(name);
+			prefab.m_placeholder = true;
 			if (p_type == typeof(GameObject)) return prefab;
 			Component component = prefab.GetComponent(p_type);
 			if (component != null) return component;
@@ -570,6 +572,7 @@ namespace UnityEngine
 				GameObject child;
 				try { child = new GameObject(p_name); }
 				finally { s_assetMode = previousAsset; }
+				child.m_placeholder = true;
 				child.transform.setParentInternal(p_owner.transform);
 				if (isGameObject) return child;
 				s_wireDepth++;

@@ -10,6 +10,9 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		internal bool m_asset;
+		/// <summary>A blank placeholder stands for a scene object whose parts are unknown: asked for a component
+		/// it lacks, it gains a blank one, as the scene's object would have carried it.</summary>
+		internal bool m_placeholder;
 		internal string m_scene;
 		private readonly RectTransform m_transform;
 
@@ -66,13 +69,19 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			foreach (Component c in m_components) if (c is T found) return found;
-			return default(T);
+			return (T)(object)placeholderComponent(typeof(T));
 		}
 
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components) if (type.IsInstanceOfType(c)) return c;
-			return null;
+			return placeholderComponent(type);
+		}
+
+		private Component placeholderComponent(Type p_type)
+		{
+			if (!m_placeholder || m_destroyed || p_type.IsAbstract || !typeof(Component).IsAssignableFrom(p_type)) return null;
+			return AddComponent(p_type);
 		}
 
 		public T[] GetComponents<T>()
@@ -87,8 +96,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) return default(T);
-			T own = GetComponent<T>();
-			if (own != null) return own;
+			foreach (Component c in m_components) if (c is T own) return own;
 			for (int i = 0; i < m_transform.childCount; i++)
 			{
 				T found = m_transform.GetChild(i).gameObject.GetComponentInChildren<T>(includeInactive);
@@ -118,8 +126,7 @@ namespace UnityEngine
 		{
 			for (Transform t = m_transform; !ReferenceEquals(t, null); t = t.parent)
 			{
-				T found = t.gameObject.GetComponent<T>();
-				if (found != null) return found;
+				foreach (Component c in t.gameObject.m_components) if (c is T found) return found;
 			}
 			return default(T);
 		}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Saved state of the charm menu; it keeps nothing yet.
+/// </summary>
+[Serializable]
+public class CharmMenuData
+{
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// The dialogue box of the tutorial. The scene holds one; instance is that one, or a new one when
+/// the scene has none. initialize is called once the splash is done and leaves the box hidden
+/// until a dialogue is shown.
+/// </summary>
+public class DialogueMenu : MonoBehaviour
+{
+	private static DialogueMenu m_instance;
+
+	private bool m_initialized;
+
+	public static DialogueMenu instance
+	{
+		get
+		{
+			if (m_instance == null)
+			{
+				m_instance = FindObjectOfType<DialogueMenu>();
+			}
+			if (m_instance == null)
+			{
+				m_instance = new GameObject("DialogueMenu").AddComponent<DialogueMenu>();
+			}
+			return m_instance;
+		}
+	}
+
+	void Awake()
+	{
+		if (m_instance == null)
+		{
+			m_instance = this;
+		}
+	}
+
+	public void initialize()
+	{
+		if (m_initialized)
+		{
+			return;
+		}
+
+		m_initialized = true;
+		gameObject.SetActive(false);
+	}
+}
