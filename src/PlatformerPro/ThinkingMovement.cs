@@ -19,7 +19,7 @@ namespace PlatformerPro {
     }
 
     /// <summary>
-    /// The move takes over only during GAME_CHOICE and plays the IDLE_ALT0 animation while it does.
+    /// The move takes over only during the treasure choice (GAME_TREASURE_THINK) and plays the IDLE_ALT0 animation while it does.
     /// </summary>
     public override bool WantsSpecialMove() {
       return m_stateController.currentState == StateDefinition.GAME_TREASURE_THINK;

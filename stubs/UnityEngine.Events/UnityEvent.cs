@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+	[System.Serializable]
 	public class UnityEvent
 	{
 		private readonly List<UnityAction> m_listeners = new List<UnityAction>();
@@ -30,6 +31,7 @@ namespace UnityEngine.Events
 		}
 	}
 
+	[System.Serializable]
 	public class UnityEvent<T0>
 	{
 		private readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();

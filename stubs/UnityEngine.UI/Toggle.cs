@@ -5,6 +5,7 @@ namespace UnityEngine.UI
 {
 	public class Toggle : Selectable
 	{
+		[System.Serializable]
 		public class ToggleEvent : UnityEvent<bool>
 		{
 		}

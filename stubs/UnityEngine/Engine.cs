@@ -555,11 +555,53 @@ namespace UnityEngine
 			finally { s_assetMode = previousAsset; }
 		}
 
+		/// <summary>A screen's parts that another part of the same screen refers to are one object in the scene:
+		/// a game component already made as a placeholder part of this screen (not a direct part of p_owner itself,
+		/// whose own fields are separate parts) serves the new reference too. The screen is the hierarchy under the
+		/// nearest object that is not a placeholder.</summary>
+		private static Component sharedPart(Type p_type, GameObject p_owner)
+		{
+			if (p_type.Assembly == typeof(Engine).Assembly) return null;
+			Transform screen = p_owner.transform;
+			while (screen.gameObject.m_placeholder && !ReferenceEquals(screen.parent, null)) screen = screen.parent;
+			foreach (Component c in screen.gameObject.GetComponentsInChildren<Component>(true))
+			{
+				if (c.GetType() != p_type || !c.gameObject.m_placeholder) continue;
+				if (ReferenceEquals(c.transform.parent, p_owner.transform)) continue;
+				return c;
+			}
+			return null;
+		}
+
+		private const int ArtSheetLength = 16;
+
+		/// <summary>A list or array of art (sprites, textures) is missing art: a sheet of blank placeholders, long
+		/// enough for the frames and states that the art stands for; any other list starts empty.</summary>
+		private static System.Collections.ArrayList artSheet(Type p_element, string p_name)
+		{
+			System.Collections.ArrayList sheet = new System.Collections.ArrayList();
+			bool isArt = typeof(Object).IsAssignableFrom(p_element) && !typeof(Component).IsAssignableFrom(p_element) && p_element != typeof(GameObject);
+			for (int i = 0; isArt && i < ArtSheetLength; i++)
+			{
+				object blank = placeholder(p_element, p_name + i, null);
+				if (blank == null) break;
+				sheet.Add(blank);
+			}
+			return sheet;
+		}
+
+		private static object toList(this System.Collections.ArrayList p_sheet, Type p_listType)
+		{
+			System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(p_listType);
+			foreach (object item in p_sheet) list.Add(item);
+			return list;
+		}
+
 		private static object placeholder(Type p_type, string p_name, GameObject p_owner)
 		{
 			if (p_type == typeof(string)) return "";
-			if (p_type.IsArray) return Array.CreateInstance(p_type.GetElementType(), 0);
-			if (p_type.IsGenericType && p_type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(p_type);
+			if (p_type.IsArray) return artSheet(p_type.GetElementType(), p_name).ToArray(p_type.GetElementType());
+			if (p_type.IsGenericType && p_type.GetGenericTypeDefinition() == typeof(List<>)) return toList(artSheet(p_type.GetGenericArguments()[0], p_name), p_type);
 			if (p_type.IsAbstract || p_type.IsInterface || p_type.IsValueType || p_type.ContainsGenericParameters) return null;
 			bool isGameObject = p_type == typeof(GameObject);
 			bool isComponent = typeof(Component).IsAssignableFrom(p_type);
@@ -567,6 +609,8 @@ namespace UnityEngine
 			{
 				if (s_wireDepth >= MaxWireDepth || (isComponent && s_wiring.Contains(p_type))) return null;
 				if (p_name.EndsWith("Prefab")) return prefabPlaceholder(p_type, p_name);
+				Component shared = isComponent ? sharedPart(p_type, p_owner) : null;
+				if (shared != null) return shared;
 				bool previousAsset = s_assetMode;
 				s_assetMode = p_owner.m_asset;
 				GameObject child;

@@ -102,7 +102,7 @@ namespace UnityEngine
 				T found = m_transform.GetChild(i).gameObject.GetComponentInChildren<T>(includeInactive);
 				if (found != null) return found;
 			}
-			return default(T);
+			return (T)(object)placeholderComponent(typeof(T));
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
