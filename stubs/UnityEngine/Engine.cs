@@ -508,6 +508,8 @@ namespace UnityEngine
 						if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
 						if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 						if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+						// Unity serializes no dictionaries, sets or other generic collections but List<T>.
+						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() != typeof(List<>)) continue;
 						list.Add(f);
 					}
 				}
