@@ -96,7 +96,10 @@ public static class Program
 	private static void report()
 	{
 		StateController states = UnityEngine.Object.FindObjectOfType<StateController>();
-		string views = string.Join(", ", UnityEngine.Object.FindObjectsOfType<View>().Select(v => v.gameObject.name + " (" + v.GetType().Name + ")"));
+		// The views that ViewController opened sit on the root object; others are parts of views.
+		string views = string.Join(", ", UnityEngine.Object.FindObjectsOfType<View>()
+			.Where(v => states != null && v.transform.parent == states.transform)
+			.Select(v => v.gameObject.name + " (" + v.GetType().Name + ")"));
 		Console.WriteLine("> state: " + (states != null ? states.currentState : "none") + "; views: " + views);
 	}
 }
