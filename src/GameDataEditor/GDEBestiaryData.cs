@@ -13,17 +13,7 @@ namespace GameDataEditor
         public string name { get { return m_name; } }
         private string m_prefabPath;
         private GameObject m_prefab;
-        public GameObject prefab
-        {
-            get
-            {
-                if (m_prefab == null && !string.IsNullOrEmpty(m_prefabPath))
-                {
-                    m_prefab = Resources.Load<GameObject>(m_prefabPath);
-                }
-                return m_prefab;
-            }
-        }
+        public GameObject prefab { get { return loadPrefab(ref m_prefab, m_prefabPath); } }
 
         public GDEBestiaryData()
         {

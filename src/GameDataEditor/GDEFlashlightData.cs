@@ -23,17 +23,7 @@ namespace GameDataEditor
         public string spritePath { get { return m_spritePath; } }
         private string m_prefabPath;
         private GameObject m_prefab;
-        public GameObject prefab
-        {
-            get
-            {
-                if (m_prefab == null && !string.IsNullOrEmpty(m_prefabPath))
-                {
-                    m_prefab = Resources.Load<GameObject>(m_prefabPath);
-                }
-                return m_prefab;
-            }
-        }
+        public GameObject prefab { get { return loadPrefab(ref m_prefab, m_prefabPath); } }
 
         public GDEFlashlightData()
         {

@@ -17,17 +17,7 @@ namespace GameDataEditor
         public float highChanceSpawned { get { return m_highChanceSpawned; } }
         private string m_prefabPath;
         private GameObject m_prefab;
-        public GameObject prefab
-        {
-            get
-            {
-                if (m_prefab == null && !string.IsNullOrEmpty(m_prefabPath))
-                {
-                    m_prefab = Resources.Load<GameObject>(m_prefabPath);
-                }
-                return m_prefab;
-            }
-        }
+        public GameObject prefab { get { return loadPrefab(ref m_prefab, m_prefabPath); } }
 
         public GDEPickupData()
         {

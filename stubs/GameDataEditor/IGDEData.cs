@@ -28,5 +28,17 @@ namespace GameDataEditor
 		}
 
 		public abstract void LoadFromDict(string dataKey, Dictionary<string, object> dict);
+
+		/// <summary>
+		/// A "prefab" field holds a Resources path; the prefab is loaded on first use.
+		/// </summary>
+		protected static UnityEngine.GameObject loadPrefab(ref UnityEngine.GameObject p_prefab, string p_path)
+		{
+			if (p_prefab == null && !string.IsNullOrEmpty(p_path))
+			{
+				p_prefab = UnityEngine.Resources.Load<UnityEngine.GameObject>(p_path);
+			}
+			return p_prefab;
+		}
 	}
 }
