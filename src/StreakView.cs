@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// In-game streak: every ghost defeated adds to the combo and refills the chain meter, which
+/// In-game streak: every enemy defeated adds to the combo and refills the chain meter, which
 /// drains over game time (faster or slower with the run's chain drain multiplier). The combo ends
 /// when the meter runs out or the player is hurt.
 /// </summary>
@@ -16,7 +16,7 @@ public class StreakView : ViewComponent
 	public Slider m_chainSlider = null;
 	public GameObject m_heartMeter = null;
 
-	private int m_lastGhostsDefeated = 0;
+	private int m_lastCombo = 0;
 	private float m_chainTimer = 0;
 	private bool m_disabled = false;
 	private Tweener m_punchTween = null;
@@ -36,19 +36,13 @@ public class StreakView : ViewComponent
 			return;
 		}
 
-		if (gameState.totalGhostsDefeated > m_lastGhostsDefeated) {
-			gameState.currentCombo += gameState.totalGhostsDefeated - m_lastGhostsDefeated;
-			m_lastGhostsDefeated = gameState.totalGhostsDefeated;
+		// The defeated enemies count the combo; the view refills the chain meter when it grows.
+		if (gameState.currentCombo < m_lastCombo) {
+			m_lastCombo = gameState.currentCombo;
+		}
+		if (gameState.currentCombo > m_lastCombo) {
+			m_lastCombo = gameState.currentCombo;
 			m_chainTimer = CHAIN_DURATION;
-
-			if (gameState.currentCombo > gameState.highestStreak) {
-				gameState.highestStreak = gameState.currentCombo;
-			}
-
-			PlayerData playerData = m_dataController.playerData;
-			if (gameState.currentCombo > playerData.longestCombo) {
-				playerData.longestCombo = gameState.currentCombo;
-			}
 
 			refresh();
 			punch();
@@ -76,7 +70,7 @@ public class StreakView : ViewComponent
 		gameObject.SetActive(true);
 
 		GameState gameState = m_gameController.gameState;
-		m_lastGhostsDefeated = gameState.totalGhostsDefeated;
+		m_lastCombo = gameState.currentCombo;
 		m_chainTimer = gameState.currentCombo > 0 ? CHAIN_DURATION : 0;
 
 		refresh();
@@ -106,6 +100,7 @@ public class StreakView : ViewComponent
 		if (gameState != null) {
 			gameState.currentCombo = 0;
 		}
+		m_lastCombo = 0;
 		m_chainTimer = 0;
 		m_chainSlider.value = 0;
 
