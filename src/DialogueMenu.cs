@@ -1,3 +1,4 @@
+using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +8,8 @@ using UnityEngine;
 /// </summary>
 public class DialogueMenu : MonoBehaviour
 {
+	public TextMeshProUGUI m_label;
+
 	private static DialogueMenu m_instance;
 
 	private bool m_initialized;
@@ -43,6 +46,21 @@ public class DialogueMenu : MonoBehaviour
 		}
 
 		m_initialized = true;
+		gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// Shows the box with one line of dialogue.
+	/// </summary>
+	public void show(string p_line)
+	{
+		gameObject.SetActive(true);
+		m_label.text = p_line;
+		Debug.Log(p_line);
+	}
+
+	public void hide()
+	{
 		gameObject.SetActive(false);
 	}
 }

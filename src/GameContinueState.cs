@@ -52,6 +52,7 @@ public class GameContinueState : ZennoMexState
 
 	public override void exit()
 	{
+		removeListeners();
 		base.exit();
 	}
 		

@@ -336,7 +336,7 @@ public class PauseScreen : ZennoMexView
 
     void OnExitButton()
     {
-        // A new continueAction handler is attached each time the popup is opened from this button.
+        // The popup keeps its handlers between opens, so this one is attached once.
         GenericPopupChoice popup = m_viewController.open<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE);
         popup.setPopupInfo(
             "EXIT TO MAIN MENU",
@@ -345,6 +345,7 @@ public class PauseScreen : ZennoMexView
                 m_gameController.gameState.totalEctoplasmCollected
                 ),
             false);
+        popup.continueAction -= OnPopupPressedContinue;
         popup.continueAction += OnPopupPressedContinue;
     }
 

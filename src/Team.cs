@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// Sides of a fight, as single-bit flags: a damager may hit both teams, and hits a hit box only
-/// when their teams share a bit.
+/// Sides of a fight, as single-bit flags: a damager hits a hit box of the other team, and one
+/// flagged as both teams hits any.
 /// </summary>
 [Flags]
 public enum Team

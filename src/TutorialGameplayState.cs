@@ -44,7 +44,7 @@ public class TutorialGameplayState : ZennoMexState
 
 	private void say()
 	{
-		Debug.Log(DIALOGUE[m_line]);
+		DialogueMenu.instance.show(DIALOGUE[m_line]);
 		m_line += 1;
 	}
 
@@ -52,6 +52,8 @@ public class TutorialGameplayState : ZennoMexState
 	{
 		m_line = DIALOGUE.Length - 1;
 		say();
+
+		DG.Tweening.DOVirtual.DelayedCall(3f, DialogueMenu.instance.hide);
 
 		m_dataController.playerData.tutorialData.tutorialGameplayFinished = true;
 		m_dataController.save();

@@ -1,5 +1,6 @@
-// Stand-in for Unity's UnityEngine.Application (with RuntimePlatform and NetworkReachability): a desktop Linux
-// player with no network; persistentDataPath is $GAME_DATA_PATH or <LocalApplicationData>/unity-game.
+// Stand-in for Unity's UnityEngine.Application (with RuntimePlatform and NetworkReachability): the phone the
+// game is made for (an Android player, so mobile-only rules such as achievement reports run)
+// whose network reaches the store (the billing stand-in) and no outside host; persistentDataPath is $GAME_DATA_PATH or <LocalApplicationData>/unity-game.
 using System;
 using System.IO;
 
@@ -29,13 +30,14 @@ namespace UnityEngine
 		/// <summary>Stand-in only: set by Quit(); the host stops on it.</summary>
 		public static bool quitRequested { get; set; }
 
-		public static bool isMobilePlatform { get { return false; } }
+		public static bool isMobilePlatform { get { return true; } }
 
 		public static bool isEditor { get { return false; } }
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
-		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+		/// <summary>Reachable, so the store asks the billing stand-in, which answers unpaid unless a test marked the purchase paid.</summary>
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		public static string persistentDataPath
 		{

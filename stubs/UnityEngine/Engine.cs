@@ -578,14 +578,16 @@ namespace UnityEngine
 		private const int ArtSheetLength = 16;
 
 		/// <summary>A list or array of art (sprites, textures) is missing art: a sheet of blank placeholders, long
-		/// enough for the frames and states that the art stands for; any other list starts empty.</summary>
-		private static System.Collections.ArrayList artSheet(Type p_element, string p_name)
+		/// enough for the frames and states that the art stands for. A field named "...Pages" holds the pages of a
+		/// paged screen (the store's carts): two blank placeholder parts. Any other list starts empty.</summary>
+		private static System.Collections.ArrayList artSheet(Type p_element, string p_name, GameObject p_owner)
 		{
 			System.Collections.ArrayList sheet = new System.Collections.ArrayList();
 			bool isArt = typeof(Object).IsAssignableFrom(p_element) && !typeof(Component).IsAssignableFrom(p_element) && p_element != typeof(GameObject);
-			for (int i = 0; isArt && i < ArtSheetLength; i++)
+			bool isPages = p_owner != null && p_name.EndsWith("Pages") && typeof(Component).IsAssignableFrom(p_element);
+			for (int i = 0; (isArt && i < ArtSheetLength) || (isPages && i < 2); i++)
 			{
-				object blank = placeholder(p_element, p_name + i, null);
+				object blank = placeholder(p_element, p_name + i, isPages ? p_owner : null);
 				if (blank == null) break;
 				sheet.Add(blank);
 			}
@@ -602,14 +604,16 @@ namespace UnityEngine
 		private static object placeholder(Type p_type, string p_name, GameObject p_owner)
 		{
 			if (p_type == typeof(string)) return "";
-			if (p_type.IsArray) return artSheet(p_type.GetElementType(), p_name).ToArray(p_type.GetElementType());
-			if (p_type.IsGenericType && p_type.GetGenericTypeDefinition() == typeof(List<>)) return toList(artSheet(p_type.GetGenericArguments()[0], p_name), p_type);
+			if (p_type.IsArray) return artSheet(p_type.GetElementType(), p_name, p_owner).ToArray(p_type.GetElementType());
+			if (p_type.IsGenericType && p_type.GetGenericTypeDefinition() == typeof(List<>)) return toList(artSheet(p_type.GetGenericArguments()[0], p_name, p_owner), p_type);
 			if (p_type.IsAbstract || p_type.IsInterface || p_type.IsValueType || p_type.ContainsGenericParameters) return null;
 			bool isGameObject = p_type == typeof(GameObject);
 			bool isComponent = typeof(Component).IsAssignableFrom(p_type);
 			if (isGameObject || isComponent)
 			{
-				if (s_wireDepth >= MaxWireDepth || (isComponent && s_wiring.Contains(p_type))) return null;
+				if (s_wireDepth >= MaxWireDepth) return null;
+				// A part referring back to a part being made above it (a menu's slot container to its menu) is that object.
+				if (isComponent && s_wiring.Contains(p_type)) return sharedPart(p_type, p_owner);
 				if (p_name.EndsWith("Prefab")) return prefabPlaceholder(p_type, p_name);
 				Component shared = isComponent ? sharedPart(p_type, p_owner) : null;
 				if (shared != null) return shared;

@@ -1,0 +1,249 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameDataEditor;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 6 and 7: a normal run from play to complete, charms, treasures, familiars and the shield, every
+/// flashlight and enemy type; boss rush, single room and single boss; the room index and treasure
+/// multiplier rules of GameController.
+/// </summary>
+public class RunTests
+{
+	/// <summary>
+	/// The menu of a later start, opened on flashlight page p_page, with p_charms bought and equipped on
+	/// Molli's flashlight.
+	/// </summary>
+	private static ApplicationController menu(int p_page, params string[] p_charms)
+	{
+		ApplicationController app = TestGame.bootToMenu(0f);
+		PlayerData data = app.player();
+		data.flashlightScreenData.currentPage = p_page;
+		foreach (string charm in p_charms)
+		{
+			data.charmData.getCharmState(charm).purchased = true;
+			data.getFlashlightState(GDEItemKeys.Flashlight_MollisFlashlight).charms.Add(charm);
+		}
+		app.get<DataController>().save();
+		return TestGame.boot(5f);
+	}
+
+	[Fact]
+	public void normalRunGoesFromPlayThroughEveryRoomToComplete()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		PlayerData data = app.player();
+		TestRun.play(app);
+		GameController game = app.get<GameController>();
+		GameState run = game.gameState;
+
+		Assert.Equal(StateDefinition.GAME_UPDATE, app.state());
+		Assert.Equal(GDEItemKeys.Room_HauntedRoom, run.currentRoom);
+		Assert.Equal(data.lastFlashlight, run.equipedFlashlight);
+		Assert.Equal(data.lastFlashlight, app.flashlight().flashlightData.Key);
+		Assert.Equal(GameController.MAX_TREASURES, run.queuedTreasures.Count);
+		Assert.Equal(data.heartData.hearts * 4, game.player.health.currentHealth);
+		Assert.NotNull(app.get<ViewController>().getView<GameHud>(ViewDefinition.GAME_HUD));
+
+		// A flashlight kill of a wave's ghost counts everywhere and drops a pickup.
+		app.killGhost();
+		Assert.Equal(1, app.room().destroyedCount);
+		Assert.Equal(1, run.totalGhostsDefeated);
+		Assert.Equal(1, data.totalEnemiesDefeated);
+		Assert.Equal(1, run.currentCombo);
+		Assert.True(data.beastiaryData.getBeastiaryState("ghost").seen);
+		Assert.Equal(1, data.beastiaryData.getBeastiaryState("ghost").defeatedCount);
+		Assert.NotEmpty(app.room().getSpawnedEntities().OfType<PickupEntity>());
+
+		// The boss comes after enough kills; its defeat drops the key and makes the door available.
+		BossEntity boss = app.defeatBoss();
+		Assert.IsType<GhostKing>(boss);
+		Assert.Equal(TestRun.KILLS_UNTIL_BOSS, run.totalGhostsDefeated);
+		Assert.Equal(TestRun.KILLS_UNTIL_BOSS + 1, data.totalEnemiesDefeated);
+		Assert.True(data.beastiaryData.getBeastiaryState("ghostKing").seen);
+		Assert.Equal(StateDefinition.GAME_UPDATE, app.state());
+		Assert.NotNull(Object.FindObjectOfType<Key>());
+		Assert.True(app.room().door.available);
+
+		// The key opens the door; the treasure room offers the next three treasures of the run.
+		List<string> next = run.queuedTreasures.Take(GameController.TREASURES_PER_ROOM).ToList();
+		app.leaveRoom();
+		TreasureRoom treasureRoom = Assert.IsType<TreasureRoom>(game.currentRoom);
+		Assert.Equal(next, treasureRoom.m_pedastals.Select(x => x.treasure.treasure.Key));
+		Assert.Equal(1, run.totalRoomsCleared);
+
+		string taken = app.takeTreasure(1);
+		Assert.Equal(new[] { taken }, run.equipedTreasures);
+		Assert.Equal(GDEItemKeys.Room_HellRoom, run.currentRoom);
+
+		while (app.state() == StateDefinition.GAME_UPDATE)
+		{
+			if (app.room())
+			{
+				app.defeatBoss();
+				app.leaveRoom();
+			}
+			else
+			{
+				app.takeTreasure();
+			}
+		}
+		Assert.Equal(StateDefinition.GAME_COMPLETE, app.state());
+		Assert.True(run.gameComplete);
+		Assert.Equal(6, run.totalRoomsCleared);
+		Assert.Equal(5, run.equipedTreasures.Count);
+	}
+
+	[Fact]
+	public void enemyTouchHurtsThePlayerAndBreaksTheStreak()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		TestRun.play(app);
+		GameController game = app.get<GameController>();
+		app.killGhost();
+		app.killGhost();
+		EnemyEntity ghost = app.spawn();
+		int health = game.player.health.currentHealth;
+
+		TestRun.hit(ghost.damager, game.player);
+
+		Assert.Equal(health - TestRun.ENEMY_DAMAGE, game.player.health.currentHealth);
+		Assert.Equal(0, game.gameState.currentCombo);
+		Assert.Equal(2, game.gameState.highestStreak);
+		Assert.True(game.player.health.invincible);
+	}
+
+	[Fact]
+	public void charmsSetTheRunAndTreasuresAddFamiliars()
+	{
+		ApplicationController app = menu(0, "pupCharm", "boobatCharm", "bubbleGumCharm", "gustoCharm");
+		TestRun.play(app);
+		GameController game = app.get<GameController>();
+		GameState run = game.gameState;
+
+		Assert.True(run.gooberSpawn && run.boobatSpawn && run.bubbleGumShield);
+		Assert.Equal(1.1f, run.speedMultiplier, 3);
+		Assert.DoesNotContain(GDEItemKeys.Treasure_MoonlitBubblegum, run.queuedTreasures);
+		Assert.Single(Object.FindObjectsOfType<Goober>());
+		Assert.Single(Object.FindObjectsOfType<Boobat>());
+		Assert.Single(Object.FindObjectsOfType<BubbleGumShield>());
+
+		game.addTreasure("ReaperRockCandy");
+		game.addTreasure("FireflyFudge");
+		Assert.Single(Object.FindObjectsOfType<Reaper>());
+		Assert.Single(Object.FindObjectsOfType<FireflyFamiliar>());
+	}
+
+	[Fact]
+	public void everyFlashlightKillsAndEveryEnemyCounts()
+	{
+		int pages = GDEDataManager.GetAllItems<GDEFlashlightData>().Count(x => x.active);
+		for (int page = 0; page < pages; page++)
+		{
+			ApplicationController app = menu(page);
+			string chosen = app.player().currentFlashlight;
+			TestRun.play(app);
+			Assert.Equal(chosen, app.get<GameController>().gameState.equipedFlashlight);
+			Assert.Equal(chosen, app.flashlight().flashlightData.Key);
+			app.killGhost();
+			Assert.Equal(1, app.room().destroyedCount);
+		}
+
+		ApplicationController game = TestGame.bootToMenu();
+		TestRun.play(game);
+		foreach (GDEBestiaryData enemy in GDEDataManager.GetAllItems<GDEBestiaryData>())
+		{
+			EnemyEntity entity = game.spawn(enemy.Key);
+			while (entity.m_active)
+			{
+				game.hit(entity);
+			}
+			Engine.step();
+			Assert.Equal(1, game.player().beastiaryData.getBeastiaryState(enemy.Key).defeatedCount);
+		}
+	}
+
+	[Fact]
+	public void bossRushSingleRoomAndSingleBossStartTheirRooms()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		TestRun.register(app);
+		Object.FindObjectOfType<FlashlightScreen>().m_bossRushButton.onClick.Invoke();
+		Engine.run(7f);
+		Assert.Equal(GameState.GameMode.BOSS_RUSH, app.get<GameController>().gameState.gameMode);
+		Assert.Equal(GDEItemKeys.Room_HauntedRoom, app.get<GameController>().gameState.currentRoom);
+		Assert.True(app.room().isBossSpawned);
+		Assert.Equal(0, app.room().destroyedCount);
+
+		foreach (bool singleBoss in new[] { false, true })
+		{
+			app = TestGame.bootToMenu();
+			TestRun.register(app);
+			FlashlightScreen screen = Object.FindObjectOfType<FlashlightScreen>();
+			(singleBoss ? screen.m_singleBossButton : screen.m_singleRoomButton).onClick.Invoke();
+			Engine.run(1f);
+			Assert.Equal(StateDefinition.LEVEL_SELECT, app.state());
+			LevelSelectMenu menu = app.get<ViewController>().getView<LevelSelectMenu>(ViewDefinition.LEVEL_SELECT);
+			menu.m_nextRoomButton.onClick.Invoke();
+			menu.m_nextRoomButton.onClick.Invoke();
+			menu.m_playButton.onClick.Invoke();
+			Engine.run(7f);
+
+			GameState run = app.get<GameController>().gameState;
+			Assert.Equal(singleBoss ? GameState.GameMode.SINGLE_BOSS : GameState.GameMode.SINGLE_ROOM, run.gameMode);
+			Assert.Equal(GDEItemKeys.Room_UndeadRoom, run.currentRoom);
+			Assert.Equal(4, run.currentRoomIndex);
+			Assert.Equal(singleBoss, app.room().isBossSpawned);
+		}
+	}
+
+	[Fact]
+	public void startingRoomSetsItsIndexAndRoomsCleared()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		GameController game = app.get<GameController>();
+		string[] rooms = { GDEItemKeys.Room_HauntedRoom, GDEItemKeys.Room_HellRoom, GDEItemKeys.Room_UndeadRoom, GDEItemKeys.Room_GooeyRoom, GDEItemKeys.Room_PumpkinRoom, GDEItemKeys.Room_EvilRoom };
+		for (int i = 0; i < rooms.Length; i++)
+		{
+			game.m_startingRoomName = rooms[i];
+			game.initializeGame();
+			Assert.Equal(rooms[i], game.gameState.currentRoom);
+			Assert.Equal(i * 2, game.gameState.currentRoomIndex);
+			Assert.Equal(rooms[i], GameSettings.roomOrder[game.gameState.currentRoomIndex]);
+			Assert.Equal(i, game.gameState.totalRoomsCleared);
+		}
+	}
+
+	[Fact]
+	public void treasureMultipliesEachMultiplierOfTheRun()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		TestRun.play(app);
+		GameController game = app.get<GameController>();
+		GameState run = game.gameState;
+		var pairs = new (System.Func<float>, System.Func<GDETreasureData, float>)[] {
+			(() => run.invincibilityTimeMultiplier, t => t.invincibilityTimeMultiplier),
+			(() => run.soulValue, t => t.soulValueMultiplier),
+			(() => run.speedMultiplier, t => t.speedMultiplier),
+			(() => run.chainDrainMultiplier, t => t.chainDrainMultiplier),
+			(() => run.heartFillMultiplier, t => t.heartFillMultiplier),
+			(() => run.heartDrainMultiplier, t => t.heartDrainMultiplier),
+			(() => run.physicalDamageMultipler, t => t.physicalDamageMultiplier),
+			(() => run.fireDamageMultiplier, t => t.fireDamageMultiplier),
+			(() => run.poisonDamageMultiplier, t => t.poisonDamageMultiplier),
+			(() => run.heartDropMultiplier, t => t.heartDropMultiplier),
+		};
+		Assert.Equal(1f, new GameState().projectileDamageMultiplier);
+		foreach (GDETreasureData treasure in GDEDataManager.GetAllItems<GDETreasureData>())
+		{
+			float[] before = pairs.Select(p => p.Item1()).ToArray();
+			game.addTreasure(treasure.Key);
+			for (int i = 0; i < pairs.Length; i++)
+			{
+				Assert.Equal(before[i] * pairs[i].Item2(treasure), pairs[i].Item1(), 4);
+			}
+		}
+		Assert.Equal(run.physicalDamageMultipler, game.player.health.damageMultipliers[DamageType.PHYSICAL]);
+	}
+}
