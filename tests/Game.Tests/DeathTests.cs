@@ -167,4 +167,26 @@ public class DeathTests
 		Engine.run(2f);
 		Assert.NotNull(die(app));
 	}
+
+	[Fact]
+	public void secondRunEndingInDeathPaysOnlyItsOwnSoulsOnce()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		PlayerData data = app.player();
+		int souls = data.souls;
+		for (int i = 1; i <= 2; i++)
+		{
+			TestRun.play(app);
+			app.get<GameController>().gameState.totalSoulsCollected = 10 * i;
+			ContinueScreen screen = die(app);
+			Engine.run(ContinueScreen.CONTINUE_TIME + 1f);
+			screen.m_doubleSoulsPopup.m_closeButton.onClick.Invoke();
+			Engine.run(1f);
+			screen.m_exitButton.onClick.Invoke();
+			TestRun.runUntil(() => app.state() == StateDefinition.FLASHLIGHT_SELECT, 5f);
+			Assert.Equal(StateDefinition.FLASHLIGHT_SELECT, app.state());
+		}
+
+		Assert.Equal(souls + 10 + 20, data.souls);
+	}
 }

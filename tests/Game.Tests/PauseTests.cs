@@ -86,8 +86,14 @@ public class PauseTests
 		Engine.run(4f);
 		Assert.Equal(StateDefinition.GAME_UPDATE, app.state());
 
-		pause(app).m_exitButton.onClick.Invoke();
+		// The exit popup asked once and cancelled, then asked again.
+		PauseScreen pauseScreen = pause(app);
+		pauseScreen.m_exitButton.onClick.Invoke();
 		GenericPopupChoice popup = app.get<ViewController>().getView<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE);
+		popup.m_closeButton.onClick.Invoke();
+		Engine.run(1f);
+		pauseScreen.m_exitButton.onClick.Invoke();
+		popup = app.get<ViewController>().getView<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE);
 		Assert.Contains("40 SOULS", popup.m_body.text);
 		Assert.Contains("7 ECTOPLASM", popup.m_body.text);
 		Assert.Equal(souls, data.souls);
