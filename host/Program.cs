@@ -79,6 +79,11 @@ public static class Program
 			}
 			target = field.GetValue(target);
 		}
+		Selectable control = target as Selectable;
+		if (control != null && (!control.gameObject.activeInHierarchy || !control.IsInteractable()))
+		{
+			throw new Exception(p_path + " is hidden or not interactable");
+		}
 		if (target is Button button)
 		{
 			button.onClick.Invoke();

@@ -56,6 +56,9 @@ public class FlashlightScreen : ZennoMexView
     protected Button m_settingsButton;
 
     [SerializeField]
+    protected Button m_shareButton;
+
+    [SerializeField]
     protected Button m_nextButton;
 
     [SerializeField]
@@ -391,6 +394,7 @@ public class FlashlightScreen : ZennoMexView
         m_storeButton.onClick.AddListener(OnStorePressed);
         m_dailyChallengesButton.onClick.AddListener(OnDailyChallengesButton);
         m_settingsButton.onClick.AddListener(OnSettingsPressed);
+        m_shareButton.onClick.AddListener(OnSharePressed);
         m_nextButton.onClick.AddListener(OnNextButton);
         m_previousButton.onClick.AddListener(OnPreviousButton);
 
@@ -414,6 +418,7 @@ public class FlashlightScreen : ZennoMexView
         m_storeButton.onClick.RemoveListener(OnStorePressed);
         m_dailyChallengesButton.onClick.RemoveListener(OnDailyChallengesButton);
         m_settingsButton.onClick.RemoveListener(OnSettingsPressed);
+        m_shareButton.onClick.RemoveListener(OnSharePressed);
         m_nextButton.onClick.RemoveListener(OnNextButton);
         m_previousButton.onClick.RemoveListener(OnPreviousButton);
 
@@ -577,6 +582,11 @@ public class FlashlightScreen : ZennoMexView
     private void OnBackPressed()
     {
         backPressedAction();
+    }
+
+    private void OnSharePressed()
+    {
+        sharePressedAction();
     }
 
     private void OnSettingsPressed()

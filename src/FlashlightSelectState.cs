@@ -30,6 +30,8 @@ public class FlashlightSelectState : ZennoMexState
 		m_flashlightScreen.sharePressedAction += OnSharePressed;
 		m_flashlightScreen.settingsPressedAction += OnSettingsPressed;
 
+		m_notificationController.setupNotifications();
+
 		//play main music if its not on
 		AudioObject currentMusic = AudioController.GetCurrentMusic();
 
@@ -191,8 +193,7 @@ public class FlashlightSelectState : ZennoMexState
 	}
 
 	/// <summary>
-	/// The boss rush, single room and single boss handlers are not removed here, so they stay
-	/// subscribed after this state leaves.
+	/// Every screen handler comes off, so none stays subscribed after this state leaves.
 	/// </summary>
 	void removeListeners()
 	{

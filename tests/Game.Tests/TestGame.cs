@@ -16,7 +16,7 @@ public static class TestGame
 	/// </summary>
 	public static void freshSave()
 	{
-		// The last game's objects go first: the DataController saves as it is disabled.
+		// The last game's objects go first, so nothing of theirs writes to the new folder.
 		Engine.reset();
 		string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);
