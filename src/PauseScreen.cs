@@ -44,6 +44,7 @@ public class PauseScreen : ZennoMexView
     [Header("Buttons"), Space]
     public Button m_headerPlayButton = null;
     public Button m_playButton = null;
+    public Button m_restartButton = null;
     public Button m_settingsButton = null;
     public Button m_dailyChallengeButton = null;
     public DailyChallengeButton m_dailyChallengeButtonBehaviour = null;
@@ -305,6 +306,7 @@ public class PauseScreen : ZennoMexView
     {
         m_headerPlayButton.onClick.AddListener(OnPlayButton);
         m_playButton.onClick.AddListener(OnPlayButton);
+        m_restartButton.onClick.AddListener(OnRestartButton);
         m_settingsButton.onClick.AddListener(OnSettingsButton);
         m_dailyChallengeButton.onClick.AddListener(openDailyChallenges);
         m_exitButton.onClick.AddListener(OnExitButton);
@@ -314,6 +316,7 @@ public class PauseScreen : ZennoMexView
     {
         m_headerPlayButton.onClick.RemoveListener(OnPlayButton);
         m_playButton.onClick.RemoveListener(OnPlayButton);
+        m_restartButton.onClick.RemoveListener(OnRestartButton);
         m_settingsButton.onClick.RemoveListener(OnSettingsButton);
         m_dailyChallengeButton.onClick.RemoveListener(openDailyChallenges);
         m_exitButton.onClick.RemoveListener(OnExitButton);

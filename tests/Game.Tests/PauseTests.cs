@@ -117,11 +117,11 @@ public class PauseTests
 		GameState first = app.get<GameController>().gameState;
 		first.totalSoulsCollected = 40;
 
-		pause(app).m_settingsButton.onClick.Invoke();
+		PauseScreen pauseScreen = pause(app);
+		pauseScreen.m_settingsButton.onClick.Invoke();
 		Assert.NotNull(app.get<ViewController>().getView<SettingsScreen>(ViewDefinition.SETTINGS));
 
-		// No button of the pause screen raises its restart event: the state's handler is called.
-		((GamePauseState)app.get<StateController>().getState()).OnRestartButton();
+		pauseScreen.m_restartButton.onClick.Invoke();
 		Engine.run(7f);
 
 		Assert.Equal(StateDefinition.GAME_UPDATE, app.state());
