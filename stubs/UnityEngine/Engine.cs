@@ -620,7 +620,7 @@ namespace UnityEngine
 				bool previousAsset = s_assetMode;
 				s_assetMode = p_owner.m_asset;
 				GameObject child;
-				try { child = new GameObject(p_name); }
+				try { child = new GameObject(isComponent ? p_type.Name : p_name); }
 				finally { s_assetMode = previousAsset; }
 				child.m_placeholder = true;
 				child.transform.setParentInternal(p_owner.transform);
