@@ -99,10 +99,9 @@ public class MainMenuScreen : ZennoMexView
             spawnBats();
         }
 
-        // The prompt reference is checked as a Unity object, so it counts as empty once the popup
-        // is destroyed and back can open a new one.
+        // Back opens a new prompt only while no choice popup is open.
         if (m_mainMenuOpen
-            && !m_quitGamePrompt
+            && !m_viewController.getView<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE)
             && backButtonPressed)
         {
             m_quitGamePrompt = m_viewController.open<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE);

@@ -48,7 +48,9 @@ namespace UnityEngine
 				b.m_started = true;
 				send(b, "Start");
 			}
-			foreach (MonoBehaviour b in behaviours) if (runnable(b) && b.m_started) send(b, "Update");
+			// Those enabled while the others update, as Unity does, take part from the next frame.
+			MonoBehaviour[] updating = Array.FindAll(behaviours, b => runnable(b) && b.m_started);
+			foreach (MonoBehaviour b in updating) if (runnable(b)) send(b, "Update");
 			runCoroutines(false);
 			foreach (MonoBehaviour b in behaviours) if (runnable(b) && b.m_started) send(b, "LateUpdate");
 			if (tick != null)

@@ -78,4 +78,37 @@ public class StartTests
 		Assert.Contains(ViewDefinition.SALE_PROMOTION, openViews());
 		Assert.Equal(3, app.player().launchSaleData.disableCount);
 	}
+
+	[Fact]
+	public void menuPopupsOpenAgainAfterTheyWereClosed()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		ViewController views = app.get<ViewController>();
+		views.close(ViewDefinition.LOGIN_BONUS_POPUP);
+		views.close(ViewDefinition.GENERIC_POPUP_CHOICE);
+		Engine.run(1.5f);
+		// Back leaves the flashlight screen for the title, where back asks to quit.
+		Input.press(KeyCode.Escape);
+		Engine.run(3f);
+
+		for (int i = 0; i < 2; i++)
+		{
+			Input.press(KeyCode.Escape);
+			Engine.step();
+			GenericPopupChoice prompt = views.getView<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE);
+			Assert.Equal("QUIT GAME?", prompt.m_title.text);
+			prompt.m_closeButton.onClick.Invoke();
+			Engine.run(1.5f);
+		}
+
+		for (int i = 0; i < 2; i++)
+		{
+			SalePromotion sale = views.open<SalePromotion>(ViewDefinition.SALE_PROMOTION);
+			Engine.run(1.5f);
+			Assert.True(sale.m_launchSaleItem.m_purchaseButton.interactable);
+			sale.m_closeButton.onClick.Invoke();
+			Engine.run(1.5f);
+			Assert.Null(views.getView<SalePromotion>(ViewDefinition.SALE_PROMOTION));
+		}
+	}
 }
