@@ -22,11 +22,9 @@ public class CurrencyConversionPopup : ZennoMexView
 
 	/* Class Variables */
 	private int m_ectoplasmNeeded = 0;
-	private bool m_backPressed = false;
 
 	public override void open()
 	{
-		m_backPressed = false;
 		setEcoplasmNeeded(0);
 
 		m_convertButton.onClick.AddListener(OnConvertButton);
@@ -44,14 +42,9 @@ public class CurrencyConversionPopup : ZennoMexView
 
 	public override void update(float p_delta)
 	{
-		// Closed one frame after the back press, so the screen beneath does not handle the same
-		// press.
-		if (m_backPressed) {
-			m_backPressed = false;
+		if (backPressedLastFrame()) {
 			OnCloseButton();
-			return;
 		}
-		m_backPressed = backButtonPressed;
 	}
 
 	/// <summary>

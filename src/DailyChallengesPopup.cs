@@ -53,7 +53,6 @@ public class DailyChallengesPopup : ZennoMexView
 	private UnityAction[] m_claimActions;
 	private UnityAction[] m_rerollActions;
 	private LootBoxRewardScreen m_rewardScreen = null;
-	private bool m_backPressed = false;
 
 	public override void initialize(ApplicationController p_controller)
 	{
@@ -71,8 +70,6 @@ public class DailyChallengesPopup : ZennoMexView
 
 	public override void open()
 	{
-		m_backPressed = false;
-
 		m_container.localScale = Vector3.zero;
 		m_container.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack);
 
@@ -101,18 +98,10 @@ public class DailyChallengesPopup : ZennoMexView
 
 	public override void update(float p_delta)
 	{
-		// Ignored while a reward is shown over the popup. The back press closes the popup one frame
-		// later, so the screen beneath still sees it open during the press.
-		if (m_rewardScreen != null) {
-			m_backPressed = false;
-			return;
-		}
-		if (m_backPressed) {
-			m_backPressed = false;
+		// Ignored while a reward is shown over the popup.
+		if (m_rewardScreen == null && backPressedLastFrame()) {
 			OnCloseButton();
-			return;
 		}
-		m_backPressed = backButtonPressed;
 	}
 
 	private void refresh()

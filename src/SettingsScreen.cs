@@ -12,9 +12,6 @@ public class SettingsScreen : ZennoMexView
 	public Toggle m_soundToggle = null;
 	public Button m_closeButton = null;
 
-	/* Class Variables */
-	private bool m_backPressed = false;
-
 	public override void open()
 	{
 		SettingsData settings = m_dataController.playerData.settings;
@@ -22,7 +19,6 @@ public class SettingsScreen : ZennoMexView
 		// Set before the listeners are attached, so showing the saved values changes nothing.
 		m_musicToggle.isOn = settings.musicEnabled;
 		m_soundToggle.isOn = settings.soundEnabled;
-		m_backPressed = false;
 
 		m_musicToggle.onValueChanged.AddListener(OnMusicToggle);
 		m_soundToggle.onValueChanged.AddListener(OnSoundToggle);
@@ -39,14 +35,9 @@ public class SettingsScreen : ZennoMexView
 
 	public override void update(float p_delta)
 	{
-		// The back press closes the screen one frame later, so the screen beneath still sees it
-		// open during the press and does not handle the same press as well.
-		if (m_backPressed) {
-			m_backPressed = false;
+		if (backPressedLastFrame()) {
 			OnCloseButton();
-			return;
 		}
-		m_backPressed = backButtonPressed;
 	}
 
 	/* UI events */

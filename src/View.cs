@@ -26,6 +26,23 @@ public class View : MonoBehaviour
 		get { return Input.GetKeyDown(KeyCode.Escape); }
 	}
 
+	private int m_backPressFrame = -1;
+
+	/// <summary>
+	/// For popups, called once a frame from update: true one frame after the back button was
+	/// pressed, so the screen beneath, which sees the press while the popup is still open, does not
+	/// handle it as well.
+	/// </summary>
+	protected bool backPressedLastFrame()
+	{
+		bool pressed = m_backPressFrame == Time.frameCount - 1;
+		if (backButtonPressed)
+		{
+			m_backPressFrame = Time.frameCount;
+		}
+		return pressed;
+	}
+
 	public View()
 	{
 	}
