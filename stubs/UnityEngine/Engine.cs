@@ -587,7 +587,8 @@ namespace UnityEngine
 			System.Collections.ArrayList sheet = new System.Collections.ArrayList();
 			bool isArt = typeof(Object).IsAssignableFrom(p_element) && !typeof(Component).IsAssignableFrom(p_element) && p_element != typeof(GameObject);
 			bool isPages = p_owner != null && p_name.EndsWith("Pages") && typeof(Component).IsAssignableFrom(p_element);
-			for (int i = 0; (isArt && i < ArtSheetLength) || (isPages && i < 2); i++)
+			int count = isArt ? ArtSheetLength : isPages ? 2 : 0;
+			for (int i = 0; i < count; i++)
 			{
 				object blank = placeholder(p_element, p_name + i, isPages ? p_owner : null);
 				if (blank == null) break;
@@ -596,7 +597,7 @@ namespace UnityEngine
 			return sheet;
 		}
 
-		private static object toList(this System.Collections.ArrayList p_sheet, Type p_listType)
+		private static object toList(System.Collections.ArrayList p_sheet, Type p_listType)
 		{
 			System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(p_listType);
 			foreach (object item in p_sheet) list.Add(item);
