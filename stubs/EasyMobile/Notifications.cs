@@ -1,4 +1,4 @@
-// Stand-in for Easy Mobile's EasyMobile.Notifications (with NotificationContent, NotificationRequest): local notifications are kept in memory.
+// Stand-in for Easy Mobile's EasyMobile.Notifications (with NotificationContent, NotificationRequest): local notifications are kept in memory, and each one scheduled or cancelled is logged.
 using System;
 using System.Collections.Generic;
 
@@ -45,6 +45,7 @@ namespace EasyMobile
 		{
 			string id = "local-" + (++s_nextId);
 			s_requests.Add(new NotificationRequest(id, content, triggerDate));
+			UnityEngine.Debug.Log("[EasyMobile] Notification " + id + " scheduled: \"" + content.title + "\" due " + triggerDate.ToString("u"));
 			return id;
 		}
 
@@ -58,6 +59,10 @@ namespace EasyMobile
 
 		public static void CancelPendingLocalNotification(string id)
 		{
+			foreach (NotificationRequest r in s_requests.FindAll(r => r.id == id))
+			{
+				UnityEngine.Debug.Log("[EasyMobile] Notification " + id + " cancelled: \"" + r.content.title + "\" due " + r.nextTriggerDate.ToString("u"));
+			}
 			s_requests.RemoveAll(r => r.id == id);
 		}
 	}

@@ -151,6 +151,8 @@ namespace UnityEngine
 			if (p_type.IsPrimitive)
 			{
 				if (p_type == typeof(float) || p_type == typeof(double)) return Convert.ChangeType(p_json.GetDouble(), p_type);
+				long whole;
+				if (p_json.TryGetInt64(out whole)) return Convert.ChangeType(whole, p_type);
 				return Convert.ChangeType(Math.Round(p_json.GetDouble()), p_type);
 			}
 			Type element = elementType(p_type);
