@@ -99,9 +99,10 @@ public class MainMenuScreen : ZennoMexView
             spawnBats();
         }
 
-        // Back opens a new prompt only while no choice popup is open.
+        // The prompt reference is checked as a Unity object, so it counts as empty once the popup
+        // is destroyed and back can open a new one.
         if (m_mainMenuOpen
-            && !m_viewController.getView<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE)
+            && !m_quitGamePrompt
             && backButtonPressed)
         {
             m_quitGamePrompt = m_viewController.open<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE);

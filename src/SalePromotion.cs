@@ -40,6 +40,8 @@ public class SalePromotion : ZennoMexView
     {
         base.initialize(p_controller);
 
+        m_launchSaleItem.setItemId("Launch Sale - Ads Free Pack");
+
         // The regular pack's localized price is shown beside the sale item, presumably as the
         // original price.
         Product product = InAppPurchasing.GetProduct("Ads Free Pack");
@@ -48,16 +50,15 @@ public class SalePromotion : ZennoMexView
         m_launchSaleItem.purchaseStartedHandler += OnPurchaseStart;
         m_launchSaleItem.purchaseCompleteHandler += OnPurchaseSuccessful;
         m_launchSaleItem.purchaseFailureHandler += OnPurchaseFailure;
+
+        // Turns on the countdown in Update; close and expiry turn it off.
+        m_updateTime = true;
+
+        m_closeButton.onClick.AddListener(OnClosePromotion);
     }
 
     public override void open()
     {
-        // Each open turns on the countdown in Update and the buttons, which close and expiry turn
-        // off; setting the item again enables its buy button unless it is sold out.
-        m_updateTime = true;
-        m_launchSaleItem.setItemId("Launch Sale - Ads Free Pack");
-        m_closeButton.onClick.AddListener(OnClosePromotion);
-
         m_background.alpha = 0;
         m_background.DOFade(1, 0.5f);
 

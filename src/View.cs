@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the screens and popups that ViewController opens. initialize runs once, when the view is
-/// first made; open and close each time; update every frame while the view is open.
+/// Base of the screens and popups that ViewController opens. initialize runs when the view is made;
+/// open after it; update every frame while the view is open; close ends with the view destroyed.
 /// </summary>
 public class View : MonoBehaviour
 {
@@ -60,7 +60,7 @@ public class View : MonoBehaviour
 
 	public virtual void close()
 	{
-		gameObject.SetActive(false);
+		Destroy(gameObject);
 	}
 
 	public virtual void update(float p_delta)

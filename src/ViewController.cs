@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Makes each view the first time it is opened, under its own object, and keeps it for later opens.
-/// getView returns a view only while it is open.
+/// Makes a view, under its own object, when it is opened and not open already: from its prefab
+/// (Prefabs/Views/definition) when there is one. A closed view destroys itself once its close is
+/// done. getView returns a view only while it is open.
 /// </summary>
 public class ViewController : Controller
 {
@@ -11,22 +12,31 @@ public class ViewController : Controller
 	public float pixelOffset = 0f;
 	public Vector2 targetScreenSize = new Vector2(1080f, 1920f);
 
-	private Dictionary<string, View> m_views = new Dictionary<string, View>();
 	private Dictionary<string, View> m_openViews = new Dictionary<string, View>();
+	private Dictionary<string, GameObject> m_viewPrefabs = new Dictionary<string, GameObject>();
+
+	public override void initialize()
+	{
+		base.initialize();
+		foreach (GameObject prefab in Resources.LoadAll<GameObject>("Prefabs/Views"))
+		{
+			m_viewPrefabs[prefab.name] = prefab;
+		}
+	}
 
 	public T open<T>(string p_viewDefinition) where T : View
 	{
-		View view;
-		if (!m_views.TryGetValue(p_viewDefinition, out view) || view == null)
+		View view = getView<View>(p_viewDefinition);
+		if (view == null)
 		{
-			GameObject viewObject = new GameObject(p_viewDefinition);
+			GameObject prefab;
+			GameObject viewObject = m_viewPrefabs.TryGetValue(p_viewDefinition, out prefab) ? Instantiate(prefab) : new GameObject();
+			viewObject.name = p_viewDefinition;
 			viewObject.transform.SetParent(transform);
-			view = viewObject.AddComponent<T>();
-			m_views[p_viewDefinition] = view;
+			view = viewObject.GetComponent<T>() ?? viewObject.AddComponent<T>();
 			view.initialize(m_controller);
+			m_openViews[p_viewDefinition] = view;
 		}
-		view.gameObject.SetActive(true);
-		m_openViews[p_viewDefinition] = view;
 		view.open();
 		return (T)view;
 	}

@@ -1,7 +1,9 @@
 // Stand-in for Platformer PRO's PlatformerPro.Character: the hero's body. Each frame it hands control to
 // one of its movements (a special movement that wants it, else the default ground movement), takes that
-// movement's animation state and moves its transform by its velocity. No physics: no gravity, no
-// collisions, so the character is always grounded.
+// movement's animation state and moves its transform by its velocity. It does not move in x into a solid
+// (non-trigger) collider outside itself, such as a room's side wall: it stops where its box (its own box
+// collider, else its position as a point) touches it, and its x velocity becomes 0. Its sprite faces the
+// way it last faced. No other physics: no gravity, so the character is always grounded.
 using UnityEngine;
 
 namespace PlatformerPro
@@ -117,9 +119,29 @@ namespace PlatformerPro
 				active.DoMove();
 				m_animationState = active.AnimationState;
 			}
+			// Its sprite (the first below it) faces the way it last faced, as Platformer PRO's sprite does.
+			SpriteRenderer sprite = GetComponentInChildren<SpriteRenderer>();
+			if (sprite != null)
+			{
+				Vector3 scale = sprite.transform.localScale;
+				sprite.transform.localScale = new Vector3(System.Math.Abs(scale.x) * m_lastFacedDirection, scale.y, scale.z);
+			}
 			if (m_velocity != Vector2.zero)
 			{
-				transform.position += new Vector3(m_velocity.x, m_velocity.y, 0) * Time.deltaTime;
+				// Its body is its own box collider, else its position as a point.
+				BoxCollider2D body = GetComponent<BoxCollider2D>();
+				Vector2 min = transform.position, max = transform.position;
+				if (body != null)
+				{
+					body.worldBox(out min, out max);
+				}
+				float dx = m_velocity.x * Time.deltaTime;
+				float allowed = TriggerContacts.moveX(transform, min, max, dx);
+				if (allowed != dx)
+				{
+					m_velocity.x = 0;
+				}
+				transform.position += new Vector3(allowed, m_velocity.y * Time.deltaTime, 0);
 			}
 		}
 	}

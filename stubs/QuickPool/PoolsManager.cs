@@ -1,6 +1,6 @@
 // Stand-in for QuickPool's QuickPool.PoolsManager: the scene's pools, looked up by prefab name. With no
-// scene to configure them, a pool is made on first lookup from Resources.Load<GameObject>(name) (a
-// placeholder prefab of that name); a name with no prefab gives null.
+// scene to configure them, a pool is made on first lookup from the prefab file of that name under
+// Resources/Prefabs (else a placeholder prefab of that name); a name with no prefab gives null.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,7 +40,7 @@ namespace QuickPool
 				Pool pool;
 				if (!m_pools.TryGetValue(name, out pool))
 				{
-					GameObject prefab = Resources.Load<GameObject>(name);
+					GameObject prefab = Resources.Load<GameObject>(Resources.pathOfPrefab(name));
 					if (prefab == null)
 					{
 						return null;

@@ -1,7 +1,8 @@
 // Stand-in only (no Unity counterpart): the frame loop that does Unity's part. It keeps the live objects, calls
 // Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy (found by reflection), runs coroutines, raises
-// `tick` for per-frame stand-ins, performs end-of-frame destroys, clones for Instantiate, and fills null
-// serialized fields with blank placeholders as Unity's scene/prefab loader would.
+// `tick` for per-frame stand-ins, has TriggerContacts report the frame's 2D trigger touches, performs
+// end-of-frame destroys, clones for Instantiate, and fills null serialized fields with blank placeholders as
+// Unity's scene/prefab loader would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -58,6 +59,7 @@ namespace UnityEngine
 				try { tick(Time.deltaTime); }
 				catch (Exception e) { Debug.LogException(e); }
 			}
+			TriggerContacts.update();
 			runCoroutines(true);
 			processDestroys();
 			s_behaviours.RemoveAll(b => b.m_destroyed);
@@ -151,7 +153,7 @@ namespace UnityEngine
 			finally { s_constructingFor = previous; }
 		}
 
-		internal static Component addComponent(GameObject p_go, Type p_type)
+		internal static Component addComponent(GameObject p_go, Type p_type, bool p_wire = true)
 		{
 			if (p_type == null || !typeof(Component).IsAssignableFrom(p_type) || p_type.IsAbstract)
 			{
@@ -166,7 +168,7 @@ namespace UnityEngine
 			}
 			Component c = construct(p_type, p_go);
 			p_go.m_components.Add(c);
-			wire(c, c.gameObject);
+			if (p_wire) wire(c, c.gameObject);
 			refreshComponent(c);
 			return c;
 		}
@@ -580,17 +582,14 @@ namespace UnityEngine
 		private const int ArtSheetLength = 16;
 
 		/// <summary>A list or array of art (sprites, textures) is missing art: a sheet of blank placeholders, long
-		/// enough for the frames and states that the art stands for. A field named "...Pages" holds the pages of a
-		/// paged screen (the store's carts): two blank placeholder parts. Any other list starts empty.</summary>
-		private static System.Collections.ArrayList artSheet(Type p_element, string p_name, GameObject p_owner)
+		/// enough for the frames and states that the art stands for. Any other list starts empty.</summary>
+		private static System.Collections.ArrayList artSheet(Type p_element, string p_name)
 		{
 			System.Collections.ArrayList sheet = new System.Collections.ArrayList();
 			bool isArt = typeof(Object).IsAssignableFrom(p_element) && !typeof(Component).IsAssignableFrom(p_element) && p_element != typeof(GameObject);
-			bool isPages = p_owner != null && p_name.EndsWith("Pages") && typeof(Component).IsAssignableFrom(p_element);
-			int count = isArt ? ArtSheetLength : isPages ? 2 : 0;
-			for (int i = 0; i < count; i++)
+			for (int i = 0; isArt && i < ArtSheetLength; i++)
 			{
-				object blank = placeholder(p_element, p_name + i, isPages ? p_owner : null);
+				object blank = placeholder(p_element, p_name + i, null);
 				if (blank == null) break;
 				sheet.Add(blank);
 			}
@@ -607,8 +606,8 @@ namespace UnityEngine
 		private static object placeholder(Type p_type, string p_name, GameObject p_owner)
 		{
 			if (p_type == typeof(string)) return "";
-			if (p_type.IsArray) return artSheet(p_type.GetElementType(), p_name, p_owner).ToArray(p_type.GetElementType());
-			if (p_type.IsGenericType && p_type.GetGenericTypeDefinition() == typeof(List<>)) return toList(artSheet(p_type.GetGenericArguments()[0], p_name, p_owner), p_type);
+			if (p_type.IsArray) return artSheet(p_type.GetElementType(), p_name).ToArray(p_type.GetElementType());
+			if (p_type.IsGenericType && p_type.GetGenericTypeDefinition() == typeof(List<>)) return toList(artSheet(p_type.GetGenericArguments()[0], p_name), p_type);
 			if (p_type.IsAbstract || p_type.IsInterface || p_type.IsValueType || p_type.ContainsGenericParameters) return null;
 			bool isGameObject = p_type == typeof(GameObject);
 			bool isComponent = typeof(Component).IsAssignableFrom(p_type);

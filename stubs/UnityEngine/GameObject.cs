@@ -95,14 +95,21 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			if (!includeInactive && !activeInHierarchy) return default(T);
+			T found = findInChildren<T>(includeInactive);
+			return found != null ? found : (T)(object)placeholderComponent(typeof(T));
+		}
+
+		/// <summary>Only the object asked, not its parts, gains a blank component.</summary>
+		private T findInChildren<T>(bool p_includeInactive)
+		{
+			if (!p_includeInactive && !activeInHierarchy) return default(T);
 			foreach (Component c in m_components) if (c is T own) return own;
 			for (int i = 0; i < m_transform.childCount; i++)
 			{
-				T found = m_transform.GetChild(i).gameObject.GetComponentInChildren<T>(includeInactive);
+				T found = m_transform.GetChild(i).gameObject.findInChildren<T>(p_includeInactive);
 				if (found != null) return found;
 			}
-			return (T)(object)placeholderComponent(typeof(T));
+			return default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

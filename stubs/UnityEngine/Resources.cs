@@ -1,6 +1,15 @@
 // Stand-in for Unity's UnityEngine.Resources: text assets are read from Resources/<path>.json|.txt beside the
-// program; a GameObject path gives a blank placeholder prefab (kept out of the live scene) named after the last
-// part of the path and carrying the component class of that name when one exists; LoadAll finds nothing.
+// program. A GameObject path with a prefab file, Resources/<path>.json, gives that prefab (kept out of
+// the live scene); any other gives a blank placeholder prefab named after the last part of the path and
+// carrying the component class of that name when one exists. LoadAll gives the prefab files of a folder.
+//
+// A prefab file is one object: {"components": [...], "children": [...], "position": [x, y], "scale": [x, y],
+// "active": false}; the root is named after the file, a child by its "name". A component is
+// {"type": "ClassName", "member": value, ...}: fields (public or not) or settable properties, by name. Values:
+// numbers, booleans, strings, enum names ("PLAYER, ENEMY" for flags), [x, y(, z)] for vectors, arrays for
+// lists, objects for [Serializable] classes; for a GameObject or component member, "/A/B" names part B under
+// part A of this prefab ("/" the root) and any other string a Resources path. What a file leaves null is
+// filled as a blank placeholder would be.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +20,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
+		private const string PrefabExtension = ".json";
 		private static readonly Dictionary<string, Type> s_componentTypes = new Dictionary<string, Type>();
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -27,7 +37,37 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			List<T> found = new List<T>();
+			string folder = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+			if (!Directory.Exists(folder)) return found.ToArray();
+			List<string> files = new List<string>(Directory.GetFiles(folder, "*" + PrefabExtension));
+			files.Sort(StringComparer.Ordinal);
+			foreach (string file in files)
+			{
+				T asset = Load<T>(path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(file));
+				if (!Object.isNull(asset)) found.Add(asset);
+			}
+			return found.ToArray();
+		}
+
+		/// <summary>Stand-in only (a pool finds its prefab by name): the path of the prefab file of that name
+		/// under Prefabs/, else the name itself.</summary>
+		internal static string pathOfPrefab(string p_name)
+		{
+			string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+			string prefabs = Path.Combine(root, "Prefabs");
+			if (Directory.Exists(prefabs))
+			{
+				foreach (string file in Directory.GetFiles(prefabs, p_name + PrefabExtension, SearchOption.AllDirectories))
+				{
+					string relative = Path.GetRelativePath(root, file).Replace('\\', '/');
+					return relative.Substring(0, relative.Length - PrefabExtension.Length);
+				}
+			}
+			return p_name;
+		}
 
 		public static AsyncOperation UnloadUnusedAssets()
 		{
@@ -55,7 +95,13 @@ namespace UnityEngine
 			}
 			if (p_type == typeof(GameObject) || p_type == typeof(Object) || typeof(Component).IsAssignableFrom(p_type))
 			{
+				string file = Path.Combine(AppContext.BaseDirectory, "Resources", p_path + PrefabExtension);
 				GameObject prefab;
+				if (File.Exists(file))
+				{
+					prefab = PrefabFile.build(shortName, File.ReadAllText(file));
+					return typeof(Component).IsAssignableFrom(p_type) ? (Object)prefab.GetComponent(p_type) : prefab;
+				}
 				bool previous = Engine.s_assetMode;
 				Engine.s_assetMode = true;
 				try
@@ -78,7 +124,7 @@ namespace UnityEngine
 			catch (Exception) { return null; }
 		}
 
-		private static Type findComponentType(string p_name)
+		internal static Type findComponentType(string p_name)
 		{
 			Type found;
 			if (s_componentTypes.TryGetValue(p_name, out found)) return found;
@@ -89,7 +135,7 @@ namespace UnityEngine
 				catch (ReflectionTypeLoadException e) { types = e.Types; }
 				foreach (Type t in types)
 				{
-					if (t == null || t.Name != p_name || t.IsAbstract || t.IsGenericTypeDefinition) continue;
+					if (t == null || (t.Name != p_name && t.FullName != p_name) || t.IsAbstract || t.IsGenericTypeDefinition) continue;
 					if (!typeof(Component).IsAssignableFrom(t)) continue;
 					found = t;
 					break;

@@ -13,23 +13,14 @@ using Xunit;
 public class DeathTests
 {
 	/// <summary>
-	/// A ghost of the room touches the player: its damager's trigger handler deals p_amount, as physics
-	/// would call it (the ghost's damage is scene data, set here).
+	/// A ghost of the room, stronger than the room's own (its touch takes p_amount), touches the player.
 	/// </summary>
 	private static void touchGhost(ApplicationController p_app, int p_amount = 1000)
 	{
-		Player player = p_app.get<GameController>().player;
 		EnemyEntity ghost = null;
 		TestRun.runUntil(() => (ghost = (EnemyEntity)p_app.room().getSpawnedEntities().Find(x => x is EnemyEntity && x.m_active)) != null, 10f);
-		ghost.damager.team = Team.ENEMY;
-		ghost.damager.damageInfo = new DamageInfo { amount = p_amount, type = DamageType.PHYSICAL };
-		GameObject hitBox = player.GetComponentsInChildren<HitBox>().First(x => x.entity == player).gameObject;
-		Collider2D collider = hitBox.GetComponent<Collider2D>();
-		if (!collider)
-		{
-			collider = hitBox.AddComponent<BoxCollider2D>();
-		}
-		typeof(Damager).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ghost.damager, new object[] { collider });
+		ghost.damager.damageInfo.amount = p_amount;
+		TestRun.touch(ghost, p_app.get<GameController>().player);
 	}
 
 	/// <summary>
@@ -185,6 +176,7 @@ public class DeathTests
 			screen.m_exitButton.onClick.Invoke();
 			TestRun.runUntil(() => app.state() == StateDefinition.FLASHLIGHT_SELECT, 5f);
 			Assert.Equal(StateDefinition.FLASHLIGHT_SELECT, app.state());
+			Engine.run(1f);
 		}
 
 		Assert.Equal(souls + 10 + 20, data.souls);

@@ -84,7 +84,7 @@ public class HeartTests
 		Assert.False(container.m_invisibleHeartsDisplay.gameObject.activeSelf);
 
 		// A touch takes the armor first; the hearts are redrawn with the armor heart at three quarters.
-		TestRun.hit(app.spawn().damager, app.get<GameController>().player);
+		TestRun.touch(app.spawn(), app.get<GameController>().player);
 		Engine.step();
 		Assert.Equal(3, health.currentArmor);
 		Assert.Equal(24, health.currentHealth);

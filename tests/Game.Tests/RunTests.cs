@@ -13,13 +13,14 @@ public class RunTests
 {
 	/// <summary>
 	/// The menu of a later start, opened on flashlight page p_page, with p_charms bought and equipped on
-	/// Molli's flashlight.
+	/// Molli's flashlight, and the charm points to carry them.
 	/// </summary>
 	private static ApplicationController menu(int p_page, params string[] p_charms)
 	{
 		ApplicationController app = TestGame.bootToMenu(0f);
 		PlayerData data = app.player();
 		data.flashlightScreenData.currentPage = p_page;
+		data.charmData.cp = 10;
 		foreach (string charm in p_charms)
 		{
 			data.charmData.getCharmState(charm).purchased = true;
@@ -77,7 +78,7 @@ public class RunTests
 		Assert.Equal(new[] { taken }, run.equipedTreasures);
 		Assert.Equal(GDEItemKeys.Room_HellRoom, run.currentRoom);
 
-		while (app.state() == StateDefinition.GAME_UPDATE)
+		while (app.state() == StateDefinition.GAME_UPDATE || app.state() == StateDefinition.GAME_TREASURE_THINK)
 		{
 			if (app.room())
 			{
@@ -106,7 +107,7 @@ public class RunTests
 		EnemyEntity ghost = app.spawn();
 		int health = game.player.health.currentHealth;
 
-		TestRun.hit(ghost.damager, game.player);
+		TestRun.touch(ghost, game.player);
 
 		Assert.Equal(health - TestRun.ENEMY_DAMAGE, game.player.health.currentHealth);
 		Assert.Equal(0, game.gameState.currentCombo);
@@ -155,7 +156,7 @@ public class RunTests
 		foreach (GDEBestiaryData enemy in GDEDataManager.GetAllItems<GDEBestiaryData>())
 		{
 			EnemyEntity entity = game.spawn(enemy.Key);
-			while (entity.m_active)
+			for (int i = 0; i < 10 && entity.m_active; i++)
 			{
 				game.hit(entity);
 			}
@@ -168,7 +169,6 @@ public class RunTests
 	public void bossRushSingleRoomAndSingleBossStartTheirRooms()
 	{
 		ApplicationController app = TestGame.bootToMenu();
-		TestRun.register(app);
 		Object.FindObjectOfType<FlashlightScreen>().m_bossRushButton.onClick.Invoke();
 		Engine.run(7f);
 		Assert.Equal(GameState.GameMode.BOSS_RUSH, app.get<GameController>().gameState.gameMode);
@@ -179,7 +179,6 @@ public class RunTests
 		foreach (bool singleBoss in new[] { false, true })
 		{
 			app = TestGame.bootToMenu();
-			TestRun.register(app);
 			FlashlightScreen screen = Object.FindObjectOfType<FlashlightScreen>();
 			(singleBoss ? screen.m_singleBossButton : screen.m_singleRoomButton).onClick.Invoke();
 			Engine.run(1f);

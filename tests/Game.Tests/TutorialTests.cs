@@ -15,7 +15,6 @@ public class TutorialTests
 	{
 		TestGame.freshSave();
 		ApplicationController app = TestGame.boot();
-		TestRun.register(app);
 		Engine.run(SplashScreen.SPLASH_TIME + 0.1f);
 		app.get<ViewController>().getView<IntroCutscene>(ViewDefinition.INTRO_CUTSCENE).m_skipButton.onClick.Invoke();
 		Engine.run(1f);
