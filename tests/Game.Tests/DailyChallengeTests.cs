@@ -130,6 +130,26 @@ public class DailyChallengeTests
 	}
 
 	[Fact]
+	public void afterStoreRoundTripsOneRerollTapRerollsOnce()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		PlayerData player = app.player();
+		for (int i = 0; i < 2; i++)
+		{
+			button(Object.FindObjectOfType<FlashlightScreen>(), "m_storeButton").onClick.Invoke();
+			Engine.run(2f);
+			app.get<ViewController>().getView<IAPScreen>(ViewDefinition.IAP_SCREEN).m_exitButton.onClick.Invoke();
+			Engine.run(2f);
+		}
+		player.souls = 20000;
+		button(Object.FindObjectOfType<FlashlightScreen>(), "m_dailyChallengesButton").onClick.Invoke();
+		DailyChallengesPopup popup = app.get<ViewController>().getView<DailyChallengesPopup>(ViewDefinition.DAILY_CHALLENGE_POPUP);
+		popup.m_firstChallenge.m_rerollButton.onClick.Invoke();
+		Assert.Equal(19000, player.souls);
+		Assert.Equal(1, challenge(player, 0).rerollTimes);
+	}
+
+	[Fact]
 	public void challengesAreDrawnOncePerDayAndAdvanceOnlyOnTheirOwnEvents()
 	{
 		ApplicationController app = TestGame.bootToMenu(0f);
