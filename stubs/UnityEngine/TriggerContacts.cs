@@ -62,7 +62,7 @@ namespace UnityEngine
 
 		/// <summary>Whether a box collider of a live, active object takes part: enabled, and not on a prefab nor on a
 		/// blank placeholder object, whose box nobody set (a scene would have given it its real size).</summary>
-		internal static bool takesPart(BoxCollider2D p_collider)
+		private static bool takesPart(BoxCollider2D p_collider)
 		{
 			return p_collider.enabled && !p_collider.m_gameObject.m_asset && !p_collider.m_gameObject.m_placeholder;
 		}

@@ -58,10 +58,11 @@ public class RunTests
 		Assert.NotEmpty(app.room().getSpawnedEntities().OfType<PickupEntity>());
 
 		// The boss comes after enough kills; its defeat drops the key and makes the door available.
+		int killsUntilBoss = app.room().m_destroyAmountUntilBossArrives;
 		BossEntity boss = app.defeatBoss();
 		Assert.IsType<GhostKing>(boss);
-		Assert.Equal(TestRun.KILLS_UNTIL_BOSS, run.totalGhostsDefeated);
-		Assert.Equal(TestRun.KILLS_UNTIL_BOSS + 1, data.totalEnemiesDefeated);
+		Assert.Equal(killsUntilBoss, run.totalGhostsDefeated);
+		Assert.Equal(killsUntilBoss + 1, data.totalEnemiesDefeated);
 		Assert.True(data.beastiaryData.getBeastiaryState("ghostKing").seen);
 		Assert.Equal(StateDefinition.GAME_UPDATE, app.state());
 		Assert.NotNull(Object.FindObjectOfType<Key>());
@@ -109,7 +110,7 @@ public class RunTests
 
 		TestRun.touch(ghost, game.player);
 
-		Assert.Equal(health - TestRun.ENEMY_DAMAGE, game.player.health.currentHealth);
+		Assert.Equal(health - ghost.damager.damageInfo.amount, game.player.health.currentHealth);
 		Assert.Equal(0, game.gameState.currentCombo);
 		Assert.Equal(2, game.gameState.highestStreak);
 		Assert.True(game.player.health.invincible);

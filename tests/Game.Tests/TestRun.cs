@@ -12,15 +12,6 @@ using UnityEngine;
 public static class TestRun
 {
 	/// <summary>
-	/// Flashlight kills a normal room needs before its boss comes (the rooms' prefabs).
-	/// </summary>
-	public const int KILLS_UNTIL_BOSS = 3;
-	/// <summary>
-	/// What an enemy's touch takes, in quarter hearts (the enemies' prefabs).
-	/// </summary>
-	public const int ENEMY_DAMAGE = 1;
-
-	/// <summary>
 	/// Taps play on the open flashlight screen and runs p_seconds of frames (enough to pass GAME_START
 	/// and GAME_ENTER_ROOM into GAME_UPDATE).
 	/// </summary>
