@@ -6,7 +6,7 @@
 //   key KEYCODE                  press a key for one frame (Escape is the back button)
 //   drag FROM TO                 drag the object that field path FROM leads to onto the one TO leads
 //                                to, as the EventSystem does (begin, drag, drop on TO, end)
-//   quit
+//   quit                         the player leaves the game (it hears it lose focus, and saves)
 // In a field path, a part that is a number picks that element of a list or array.
 // After each command it prints the current state and the open views.
 using System;
@@ -58,6 +58,7 @@ public static class Program
 						Engine.step();
 						break;
 					case "quit":
+						Engine.quit();
 						return;
 					default:
 						Console.WriteLine("unknown command: " + words[0]);
@@ -70,6 +71,7 @@ public static class Program
 			}
 			report();
 		}
+		Engine.quit();
 	}
 
 	// The object that a field path of a live component leads to; a part that is a number picks that

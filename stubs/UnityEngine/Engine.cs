@@ -101,33 +101,44 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- messages
 
-		private static MethodInfo findMessage(Type p_type, string p_name)
+		private static MethodInfo findMessage(Type p_type, string p_name, Type p_argumentType)
 		{
-			string key = p_type.AssemblyQualifiedName + ":" + p_name;
+			string key = p_type.AssemblyQualifiedName + ":" + p_name + ":" + p_argumentType;
 			MethodInfo found;
 			if (s_messages.TryGetValue(key, out found)) return found;
+			Type[] parameters = p_argumentType == null ? Type.EmptyTypes : new[] { p_argumentType };
 			for (Type t = p_type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				found = t.GetMethod(p_name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				found = t.GetMethod(p_name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
 				if (found != null) break;
 			}
 			s_messages[key] = found;
 			return found;
 		}
 
-		internal static void send(Component p_target, string p_message)
+		internal static void send(Component p_target, string p_message) { send(p_target, p_message, null, null); }
+
+		/// <summary>Calls p_message on p_target when its class has it, with p_argument when p_argumentType is given.</summary>
+		internal static void send(Component p_target, string p_message, Type p_argumentType, object p_argument)
 		{
 			MonoBehaviour b = p_target as MonoBehaviour;
 			if (ReferenceEquals(b, null)) return;
-			MethodInfo m = findMessage(b.GetType(), p_message);
+			MethodInfo m = findMessage(b.GetType(), p_message, p_argumentType);
 			if (m == null) return;
 			try
 			{
-				object result = m.Invoke(b, null);
+				object result = m.Invoke(b, p_argumentType == null ? null : new[] { p_argument });
 				IEnumerator routine = result as IEnumerator;
 				if (routine != null) startCoroutine(b, routine);
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+		}
+
+		/// <summary>Stand-in only: the player leaves the game; the live behaviours hear OnApplicationFocus(false), as
+		/// Unity tells them when the app goes to the background or closes.</summary>
+		public static void quit()
+		{
+			foreach (MonoBehaviour b in s_behaviours.ToArray()) if (runnable(b)) send(b, "OnApplicationFocus", typeof(bool), false);
 		}
 
 		// ---------------------------------------------------------------- objects

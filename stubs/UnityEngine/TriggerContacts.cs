@@ -13,7 +13,6 @@ namespace UnityEngine
 	internal static class TriggerContacts
 	{
 		private static readonly List<KeyValuePair<Collider2D, Collider2D>> s_contacts = new List<KeyValuePair<Collider2D, Collider2D>>();
-		private static readonly Dictionary<string, MethodInfo> s_handlers = new Dictionary<string, MethodInfo>();
 
 		static TriggerContacts() { Engine.resetAction += () => s_contacts.Clear(); }
 
@@ -107,38 +106,15 @@ namespace UnityEngine
 			send(p_contact.Value.m_gameObject, p_message, p_contact.Key);
 		}
 
-		/// <summary>Engine.send with one argument: every behaviour on p_go (enabled or not, as Unity does), unless
-		/// p_go is gone or inactive, gets p_message(p_other) when its class has that method.</summary>
+		/// <summary>Every behaviour on p_go (enabled or not, as Unity does), unless p_go is gone or inactive, gets
+		/// p_message(p_other) when its class has that method.</summary>
 		private static void send(GameObject p_go, string p_message, Collider2D p_other)
 		{
 			if (p_go.m_destroyed || !p_go.activeInHierarchy) return;
 			foreach (Component c in p_go.m_components.ToArray())
 			{
-				MonoBehaviour b = c as MonoBehaviour;
-				if (ReferenceEquals(b, null) || b.m_destroyed || !b.m_awoken) continue;
-				MethodInfo m = findHandler(b.GetType(), p_message);
-				if (m == null) continue;
-				try
-				{
-					IEnumerator routine = m.Invoke(b, new object[] { p_other }) as IEnumerator;
-					if (routine != null) Engine.startCoroutine(b, routine);
-				}
-				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+				if (!c.m_destroyed && c.m_awoken) Engine.send(c, p_message, typeof(Collider2D), p_other);
 			}
-		}
-
-		private static MethodInfo findHandler(Type p_type, string p_name)
-		{
-			string key = p_type.AssemblyQualifiedName + ":" + p_name;
-			MethodInfo found;
-			if (s_handlers.TryGetValue(key, out found)) return found;
-			for (Type t = p_type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-			{
-				found = t.GetMethod(p_name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(Collider2D) }, null);
-				if (found != null) break;
-			}
-			s_handlers[key] = found;
-			return found;
 		}
 	}
 }
