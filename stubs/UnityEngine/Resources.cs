@@ -21,6 +21,7 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
 		private const string PrefabExtension = ".json";
+		private static readonly string s_folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 		private static readonly Dictionary<string, Type> s_componentTypes = new Dictionary<string, Type>();
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -40,7 +41,7 @@ namespace UnityEngine
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			List<T> found = new List<T>();
-			string folder = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+			string folder = Path.Combine(s_folder, path);
 			if (!Directory.Exists(folder)) return found.ToArray();
 			List<string> files = new List<string>(Directory.GetFiles(folder, "*" + PrefabExtension));
 			files.Sort(StringComparer.Ordinal);
@@ -56,13 +57,12 @@ namespace UnityEngine
 		/// under Prefabs/, else the name itself.</summary>
 		internal static string pathOfPrefab(string p_name)
 		{
-			string root = Path.Combine(AppContext.BaseDirectory, "Resources");
-			string prefabs = Path.Combine(root, "Prefabs");
+			string prefabs = Path.Combine(s_folder, "Prefabs");
 			if (Directory.Exists(prefabs))
 			{
 				foreach (string file in Directory.GetFiles(prefabs, p_name + PrefabExtension, SearchOption.AllDirectories))
 				{
-					string relative = Path.GetRelativePath(root, file).Replace('\\', '/');
+					string relative = Path.GetRelativePath(s_folder, file).Replace('\\', '/');
 					return relative.Substring(0, relative.Length - PrefabExtension.Length);
 				}
 			}
@@ -83,7 +83,7 @@ namespace UnityEngine
 			string shortName = p_path.Substring(p_path.LastIndexOf('/') + 1);
 			if (p_type == typeof(TextAsset))
 			{
-				string baseName = Path.Combine(AppContext.BaseDirectory, "Resources", p_path);
+				string baseName = Path.Combine(s_folder, p_path);
 				foreach (string ext in new[] { ".json", ".txt", ".bytes", "" })
 				{
 					if (!File.Exists(baseName + ext)) continue;
@@ -95,7 +95,7 @@ namespace UnityEngine
 			}
 			if (p_type == typeof(GameObject) || p_type == typeof(Object) || typeof(Component).IsAssignableFrom(p_type))
 			{
-				string file = Path.Combine(AppContext.BaseDirectory, "Resources", p_path + PrefabExtension);
+				string file = Path.Combine(s_folder, p_path + PrefabExtension);
 				GameObject prefab;
 				if (File.Exists(file))
 				{

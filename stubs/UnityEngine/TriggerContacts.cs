@@ -4,9 +4,7 @@
 // with the other collider. It also tells how far a box may move in x before it runs into a solid collider.
 // Only box colliders take part, and not those of prefabs or of blank placeholder objects.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
