@@ -39,7 +39,7 @@ public class TreasurePedastal : Entity
 
 	private void OnTriggerEnter2D(Collider2D p_other)
 	{
-		if (p_other.GetComponentInParent<Player>())
+		if (p_other.GetComponent<HitBox>() && p_other.GetComponentInParent<Player>())
 		{
 			examine();
 		}
@@ -47,7 +47,7 @@ public class TreasurePedastal : Entity
 
 	private void OnTriggerExit2D(Collider2D p_other)
 	{
-		if (p_other.GetComponentInParent<Player>())
+		if (p_other.GetComponent<HitBox>() && p_other.GetComponentInParent<Player>())
 		{
 			m_disabled = false;
 		}

@@ -98,6 +98,27 @@ public class RunTests
 	}
 
 	[Fact]
+	public void theBeamOnAnotherPedestalDuringTheTakeLeavesTheRoomAllTheSame()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		TestRun.play(app);
+		app.defeatBoss();
+		app.leaveRoom();
+		GameController game = app.get<GameController>();
+		List<TreasurePedastal> pedastals = ((TreasureRoom)game.currentRoom).m_pedastals;
+		game.player.facingDireciton = -1;
+		game.player.position = pedastals[1].position + Vector2.right * 0.3f;
+		TestRun.runUntil(() => game.currentPedastal == pedastals[1]);
+
+		app.get<ViewController>().getView<GameHud>(ViewDefinition.GAME_HUD).treasureDescriptionView.m_takeButton.onClick.Invoke();
+		game.player.facingDireciton = 1;
+		TestRun.runUntil(() => app.state() == StateDefinition.GAME_UPDATE);
+
+		Assert.Equal(GDEItemKeys.Room_HellRoom, game.gameState.currentRoom);
+		Assert.Single(game.gameState.equipedTreasures);
+	}
+
+	[Fact]
 	public void enemyTouchHurtsThePlayerAndBreaksTheStreak()
 	{
 		ApplicationController app = TestGame.bootToMenu();
