@@ -1,3 +1,6 @@
+using System.Reflection;
+using GameDataEditor;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -129,5 +132,24 @@ public class PauseTests
 		Assert.Equal(0, app.get<GameController>().gameState.totalSoulsCollected);
 		Assert.Equal(souls, app.player().souls);
 		Assert.Equal(1f, GameTime.timeScale);
+	}
+
+	[Fact]
+	public void thePauseScreenShowsTheRunsTreasureAndTheFlashlightsCharm()
+	{
+		ApplicationController app = TestRun.menu(0, GDEItemKeys.Charm_rallyCharm);
+		TestRun.play(app);
+		app.defeatBoss();
+		app.leaveRoom();
+		string treasure = app.takeTreasure();
+
+		PauseScreen screen = pause(app);
+		TextMeshProUGUI info = (TextMeshProUGUI)typeof(PauseScreen).GetField("m_infoLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+		screen.GetComponentInChildren<UITreasureDisplay>().m_button.onClick.Invoke();
+		Assert.Equal(new GDETreasureData(treasure).description, info.text);
+		CharmView charm = screen.GetComponentInChildren<CharmView>();
+		charm.m_button.onClick.Invoke();
+		Assert.Equal(GDEItemKeys.Charm_rallyCharm, charm.charmData.Key);
+		Assert.Equal(CharmUtils.ToDescription(charm.charmData, charm.charmState), info.text);
 	}
 }

@@ -11,25 +11,6 @@ using Xunit;
 /// </summary>
 public class RunTests
 {
-	/// <summary>
-	/// The menu of a later start, opened on flashlight page p_page, with p_charms bought and equipped on
-	/// Molli's flashlight, and the charm points to carry them.
-	/// </summary>
-	private static ApplicationController menu(int p_page, params string[] p_charms)
-	{
-		ApplicationController app = TestGame.bootToMenu(0f);
-		PlayerData data = app.player();
-		data.flashlightScreenData.currentPage = p_page;
-		data.charmData.cp = 10;
-		foreach (string charm in p_charms)
-		{
-			data.charmData.getCharmState(charm).purchased = true;
-			data.getFlashlightState(GDEItemKeys.Flashlight_MollisFlashlight).charms.Add(charm);
-		}
-		app.get<DataController>().save();
-		return TestGame.boot(5f);
-	}
-
 	[Fact]
 	public void normalRunGoesFromPlayThroughEveryRoomToComplete()
 	{
@@ -140,7 +121,7 @@ public class RunTests
 	[Fact]
 	public void charmsSetTheRunAndTreasuresAddFamiliars()
 	{
-		ApplicationController app = menu(0, "pupCharm", "boobatCharm", "bubbleGumCharm", "gustoCharm");
+		ApplicationController app = TestRun.menu(0, "pupCharm", "boobatCharm", "bubbleGumCharm", "gustoCharm");
 		TestRun.play(app);
 		GameController game = app.get<GameController>();
 		GameState run = game.gameState;
@@ -164,7 +145,7 @@ public class RunTests
 		int pages = GDEDataManager.GetAllItems<GDEFlashlightData>().Count(x => x.active);
 		for (int page = 0; page < pages; page++)
 		{
-			ApplicationController app = menu(page);
+			ApplicationController app = TestRun.menu(page);
 			string chosen = app.player().currentFlashlight;
 			TestRun.play(app);
 			Assert.Equal(chosen, app.get<GameController>().gameState.equipedFlashlight);

@@ -1,4 +1,5 @@
 using System.Reflection;
+using GameDataEditor;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,25 @@ using UnityEngine;
 /// </summary>
 public static class TestRun
 {
+	/// <summary>
+	/// The menu of a later start, opened on flashlight page p_page, with p_charms bought and equipped on
+	/// Molli's flashlight, and the charm points to carry them.
+	/// </summary>
+	public static ApplicationController menu(int p_page, params string[] p_charms)
+	{
+		ApplicationController app = TestGame.bootToMenu(0f);
+		PlayerData data = app.player();
+		data.flashlightScreenData.currentPage = p_page;
+		data.charmData.cp = 10;
+		foreach (string charm in p_charms)
+		{
+			data.charmData.getCharmState(charm).purchased = true;
+			data.getFlashlightState(GDEItemKeys.Flashlight_MollisFlashlight).charms.Add(charm);
+		}
+		app.get<DataController>().save();
+		return TestGame.boot(5f);
+	}
+
 	/// <summary>
 	/// Taps play on the open flashlight screen and runs p_seconds of frames (enough to pass GAME_START
 	/// and GAME_ENTER_ROOM into GAME_UPDATE).
