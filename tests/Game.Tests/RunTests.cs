@@ -169,6 +169,75 @@ public class RunTests
 	}
 
 	[Fact]
+	public void theFlashlightsAndFamiliarsProjectilesHurtAGhostTheyTouch()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		TestRun.play(app);
+		Room room = app.get<GameController>().currentRoom;
+		GameObject flashlights = Resources.Load<GameObject>("Prefabs/Flashlights/GrogersLamp");
+		Bullet slash = Resources.Load<GameObject>("Prefabs/Flashlights/BusterBlade9001").GetComponent<BusterBlade9001>().m_slashEffectPrefab;
+		Player player = app.get<GameController>().player;
+		Entity[] prefabs = {
+			flashlights.GetComponent<GrogersLamp>().m_bulletPrefab, slash, slash.m_spawnedBulletPrefab,
+			Resources.Load<GameObject>("Prefabs/Flashlights/PulverizerFlashlight").GetComponent<PulverizerFlashlight>().m_molliGrenade,
+			Resources.Load<GameObject>("Prefabs/Flashlights/AtomicFenixMX").GetComponent<AtomicFenixMX>().m_mollisFire,
+			Resources.Load<GameObject>("Prefabs/Flashlights/FireflyLantern").GetComponent<FireflyLantern>().m_orbPrefab,
+			player.m_molliShockwave, player.m_molliFlamePrefab,
+			Resources.Load<GameObject>("Prefabs/Entities/Reaper").GetComponent<Reaper>().m_bulletPrefab,
+		};
+		foreach (Entity prefab in prefabs)
+		{
+			EnemyEntity ghost = app.spawn();
+			ghost.position = new Vector2(1.5f, 2f);
+			Entity shot = room.spawnProjectile<Entity>(prefab.gameObject);
+			shot.position = ghost.position;
+			Engine.step();
+			Assert.True(ghost.health.currentHealth < ghost.health.maxHealth, prefab.name);
+		}
+	}
+
+	[Fact]
+	public void aToxomancersSkullHurtsTheHero()
+	{
+		ApplicationController app = TestGame.bootToMenu();
+		TestRun.play(app);
+		Player player = app.get<GameController>().player;
+		int health = player.health.currentHealth;
+		Toxomancer toxomancer = (Toxomancer)app.spawn("toxomancer");
+
+		ToxomancerSkull skull = app.get<GameController>().currentRoom.spawnProjectile<ToxomancerSkull>(toxomancer.m_projectilePrefab.gameObject);
+		skull.position = player.position + Vector2.up * 1.5f;
+		skull.shootToTarget(3f, player.position + Vector2.up * 0.4f);
+		Engine.run(1f);
+
+		Assert.True(player.health.currentHealth < health);
+	}
+
+	[Fact]
+	public void aBusterBladeUpSlashSpawnsItsEffectAndTheHeroRunsOn()
+	{
+		int page = GDEDataManager.GetAllItems<GDEFlashlightData>().Where(x => x.active).ToList().FindIndex(x => x.Key == GDEItemKeys.Flashlight_BusterBlade9000);
+		ApplicationController app = TestRun.menu(page);
+		TestRun.play(app);
+		BusterBlade9001 blade = Assert.IsType<BusterBlade9001>(app.flashlight());
+		Player player = app.get<GameController>().player;
+		player.position = Vector2.zero;
+
+		Input.press(KeyCode.UpArrow);
+		Engine.run(0.1f);
+		Assert.True(blade.slashing);
+		Assert.False(player.input.autoMove);
+		Engine.run(0.5f);
+
+		Assert.Contains(Object.FindObjectsOfType<Bullet>(), x => x.name == "SlashEffect");
+		Assert.False(blade.slashing);
+		Assert.True(player.input.autoMove);
+		Vector2 before = player.position;
+		Engine.run(0.5f);
+		Assert.NotEqual(before, player.position);
+	}
+
+	[Fact]
 	public void bossRushSingleRoomAndSingleBossStartTheirRooms()
 	{
 		ApplicationController app = TestGame.bootToMenu();
