@@ -174,11 +174,11 @@ public class RunTests
 		ApplicationController app = TestGame.bootToMenu();
 		TestRun.play(app);
 		Room room = app.get<GameController>().currentRoom;
-		GameObject flashlights = Resources.Load<GameObject>("Prefabs/Flashlights/GrogersLamp");
 		Bullet slash = Resources.Load<GameObject>("Prefabs/Flashlights/BusterBlade9001").GetComponent<BusterBlade9001>().m_slashEffectPrefab;
 		Player player = app.get<GameController>().player;
 		Entity[] prefabs = {
-			flashlights.GetComponent<GrogersLamp>().m_bulletPrefab, slash, slash.m_spawnedBulletPrefab,
+			Resources.Load<GameObject>("Prefabs/Flashlights/GrogersLamp").GetComponent<GrogersLamp>().m_bulletPrefab,
+			slash, slash.m_spawnedBulletPrefab,
 			Resources.Load<GameObject>("Prefabs/Flashlights/PulverizerFlashlight").GetComponent<PulverizerFlashlight>().m_molliGrenade,
 			Resources.Load<GameObject>("Prefabs/Flashlights/AtomicFenixMX").GetComponent<AtomicFenixMX>().m_mollisFire,
 			Resources.Load<GameObject>("Prefabs/Flashlights/FireflyLantern").GetComponent<FireflyLantern>().m_orbPrefab,
