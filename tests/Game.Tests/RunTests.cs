@@ -142,7 +142,7 @@ public class RunTests
 	[Fact]
 	public void everyFlashlightKillsAndEveryEnemyCounts()
 	{
-		int pages = GDEDataManager.GetAllItems<GDEFlashlightData>().Count(x => x.active);
+		int pages = TestRun.flashlights().Count;
 		for (int page = 0; page < pages; page++)
 		{
 			ApplicationController app = TestRun.menu(page);
@@ -216,7 +216,7 @@ public class RunTests
 	[Fact]
 	public void aBusterBladeUpSlashSpawnsItsEffectAndTheHeroRunsOn()
 	{
-		int page = GDEDataManager.GetAllItems<GDEFlashlightData>().Where(x => x.active).ToList().FindIndex(x => x.Key == GDEItemKeys.Flashlight_BusterBlade9000);
+		int page = TestRun.flashlights().FindIndex(x => x.Key == GDEItemKeys.Flashlight_BusterBlade9000);
 		ApplicationController app = TestRun.menu(page);
 		TestRun.play(app);
 		BusterBlade9001 blade = Assert.IsType<BusterBlade9001>(app.flashlight());
@@ -235,6 +235,28 @@ public class RunTests
 		Vector2 before = player.position;
 		Engine.run(0.5f);
 		Assert.NotEqual(before, player.position);
+	}
+
+	[Fact]
+	public void theLanternsOrbsStayInPlayAndAReapersBulletLeavesItsReaper()
+	{
+		int page = TestRun.flashlights().FindIndex(x => x.Key == GDEItemKeys.Flashlight_FireflyLantern);
+		ApplicationController app = TestRun.menu(page);
+		TestRun.play(app);
+		app.get<GameController>().addTreasure("ReaperRockCandy");
+		app.spawn().position = new Vector2(0f, 5f);
+		Bullet bullet = null;
+		TestRun.runUntil(() => (bullet = Object.FindObjectsOfType<Bullet>().FirstOrDefault(x => x.name == "ReaperBullet")) != null);
+		Vector2 shot = bullet.position;
+		Engine.run(0.2f);
+		Assert.True(bullet.m_active && Vector2.Distance(shot, bullet.position) > 0.5f);
+
+		Firefly[] orbs = Object.FindObjectsOfType<Firefly>();
+		Assert.Equal(3, orbs.Count(x => x.m_active));
+		EnemyEntity ghost = app.spawn();
+		ghost.position = orbs[0].position;
+		Engine.step();
+		Assert.True(ghost.health.currentHealth < ghost.health.maxHealth);
 	}
 
 	[Fact]

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using GameDataEditor;
 using UnityEngine;
@@ -27,6 +29,15 @@ public static class TestRun
 		}
 		app.get<DataController>().save();
 		return TestGame.boot(5f);
+	}
+
+	/// <summary>
+	/// The active flashlights of the game data, in the flashlight screen's page order.
+	/// </summary>
+	public static List<GDEFlashlightData> flashlights()
+	{
+		GDEDataManager.Init("gde_data");
+		return GDEDataManager.GetAllItems<GDEFlashlightData>().Where(x => x.active).ToList();
 	}
 
 	/// <summary>
