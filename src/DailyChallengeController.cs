@@ -89,19 +89,16 @@ public class DailyChallengeController : ZennoMexController {
         // Upgradeable means level at most upgrades: levels start at 1 and go to upgrades + 1.
         int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
         int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
-        // Candy and curse are always available; each later type adds one slot when it applies.
-        int arbitraryNumber = 2;
-        arbitraryNumber += getUnpurchasedFlashlightCount > 0 ? 1 : 0;
-        arbitraryNumber += getUnpurchasedCharmCount > 0 ? 1 : 0;
-        arbitraryNumber += getUpgradeableFlashlightCount > 0 ? 1 : 0;
-        arbitraryNumber += getUpgradeableCharmCount > 0 ? 1 : 0;
-        arbitraryNumber += ((getUnpurchasedFlashlightCount + getUnpurchasedCharmCount) > 0) ? 1 : 0;
-        arbitraryNumber += ((getUpgradeableFlashlightCount + getUpgradeableCharmCount) > 0) ? 1 : 0;
-        // Range is exclusive at the top, so results stay within the counted slots.
-        int nextChallenge = UnityEngine.Random.Range(0, arbitraryNumber);
-        // Slot numbers are fixed, so if an earlier type is unavailable a later value picks the
-        // wrong type, for example only charms upgradeable gives a pool of 5 that maps 4 to
-        // flashlight upgrade.
+        // Candy and curse are always available; each later type is in the pool only when it
+        // applies, so an unavailable type is never drawn.
+        List<int> challengeTypes = new List<int> { 0, 1 };
+        if(getUnpurchasedFlashlightCount > 0) challengeTypes.Add(2);
+        if(getUnpurchasedCharmCount > 0) challengeTypes.Add(3);
+        if(getUpgradeableFlashlightCount > 0) challengeTypes.Add(4);
+        if(getUpgradeableCharmCount > 0) challengeTypes.Add(5);
+        if((getUnpurchasedFlashlightCount + getUnpurchasedCharmCount) > 0) challengeTypes.Add(6);
+        if((getUpgradeableFlashlightCount + getUpgradeableCharmCount) > 0) challengeTypes.Add(7);
+        int nextChallenge = challengeTypes[UnityEngine.Random.Range(0, challengeTypes.Count)];
         if(nextChallenge == 0) {
             challenge.candyChallenge = true;
             // Treasure counts come from 3, 6 or 9, capped by getMaxRange.
@@ -176,15 +173,15 @@ public class DailyChallengeController : ZennoMexController {
             int getUnpurchasedCharmCount = playerData.charmData.charmStates.Count(x => !x.purchased && !x.hidden);
             int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
             int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
-            // Same slot counting as in reloadDailyChallenges; change both together.
-            int arbitraryNumber = 2;
-            arbitraryNumber += getUnpurchasedFlashlightCount > 0 ? 1 : 0;
-            arbitraryNumber += getUnpurchasedCharmCount > 0 ? 1 : 0;
-            arbitraryNumber += getUpgradeableFlashlightCount > 0 ? 1 : 0;
-            arbitraryNumber += getUpgradeableCharmCount > 0 ? 1 : 0;
-            arbitraryNumber += ((getUnpurchasedFlashlightCount + getUnpurchasedCharmCount) > 0) ? 1 : 0;
-            arbitraryNumber += ((getUpgradeableFlashlightCount + getUpgradeableCharmCount) > 0) ? 1 : 0;
-            int nextChallenge = UnityEngine.Random.Range(0, arbitraryNumber);
+            // Same pool of types as in reloadDailyChallenges; change both together.
+            List<int> challengeTypes = new List<int> { 0, 1 };
+            if(getUnpurchasedFlashlightCount > 0) challengeTypes.Add(2);
+            if(getUnpurchasedCharmCount > 0) challengeTypes.Add(3);
+            if(getUpgradeableFlashlightCount > 0) challengeTypes.Add(4);
+            if(getUpgradeableCharmCount > 0) challengeTypes.Add(5);
+            if((getUnpurchasedFlashlightCount + getUnpurchasedCharmCount) > 0) challengeTypes.Add(6);
+            if((getUpgradeableFlashlightCount + getUpgradeableCharmCount) > 0) challengeTypes.Add(7);
+            int nextChallenge = challengeTypes[UnityEngine.Random.Range(0, challengeTypes.Count)];
             if(nextChallenge == 0) {
                 challenge.candyChallenge = true;
                 challenge.maxCount = new int[] { 3, 6, 9 }[UnityEngine.Random.Range(0, getMaxRange())];

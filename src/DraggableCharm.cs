@@ -16,6 +16,7 @@ public class DraggableCharm : ViewComponent, IDragHandler, IBeginDragHandler, IE
    protected int m_iconSiblingIndex;
    protected RectTransform m_currentCharm;
    protected Vector2 m_iconOriginPosition;
+   protected Tween m_returnTween;
 
    public override void initialize() {
       base.initialize();
@@ -33,8 +34,14 @@ public class DraggableCharm : ViewComponent, IDragHandler, IBeginDragHandler, IE
 
    public void OnBeginDrag(PointerEventData p_eventData) {
 
-      // Unpurchased or inactive charms never start a drag, so m_currentCharm stays unset and
-      // OnDrag and OnEndDrag do nothing for them.
+      // An icon grabbed again on its way back is put back in its slot first, so its origin and
+      // sibling index are read there.
+      if (m_returnTween != null && m_returnTween.IsActive()) {
+         m_returnTween.Kill(true);
+      }
+
+      // Unpurchased or inactive charms never start a drag: m_currentCharm is cleared, so OnDrag
+      // and OnEndDrag do nothing for them.
       if (m_charmSlot.active && m_charmSlot.charmState.purchased) {
          m_charmSlot.stopIconBobble();
 
@@ -61,6 +68,7 @@ public class DraggableCharm : ViewComponent, IDragHandler, IBeginDragHandler, IE
          AudioController.Play("UI-ClickGrab");
 
       } else {
+         m_currentCharm = null;
          m_charmSlot.startLockedJiggle();
       }
    }
@@ -80,7 +88,7 @@ public class DraggableCharm : ViewComponent, IDragHandler, IBeginDragHandler, IE
       if (m_currentCharm) {
          // Sibling index is restored only after the return tween, so the slot layout gets the icon
          // back in its old order.
-         m_currentCharm.DOMove(m_iconOriginPosition, 0.25f, false).OnComplete(()=> {
+         m_returnTween = m_currentCharm.DOMove(m_iconOriginPosition, 0.25f, false).OnComplete(()=> {
             m_currentCharm.SetParent(m_charmSlot.transform, true);
             m_currentCharm.SetSiblingIndex(m_iconSiblingIndex);
 

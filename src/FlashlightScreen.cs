@@ -116,6 +116,7 @@ public class FlashlightScreen : ZennoMexView
     private MainMenuHud m_mainMenuHud;
 
     private bool m_initialized = false;
+    private Tweener m_flashlightSignTween;
 
     private DailyChallengesPopup m_dailyChallengesPopup;
     private CurrencyConversionPopup m_currencyConversionPopup;
@@ -193,11 +194,18 @@ public class FlashlightScreen : ZennoMexView
         m_dailyChallengeButton.initialize();
         m_flashlightInfoWindow.initialize();
 
-        // -1 never matches a real page, which forces Update to run its page-change block once
-        // after the tabs are built.
+        // Update waits until the new tabs are built. -1 never matches a real page, which forces
+        // Update to run its page-change block once after they are.
+        m_initialized = false;
         m_currentPage = -1;
-        // An endless yoyo loop, two units up and back each second, starts on every open().
-        m_flashlightSign.GetComponent<RectTransform>().DOAnchorPos(m_flashlightSign.GetComponent<RectTransform>().anchoredPosition + Vector2.up * 2.0f, 1.0f).SetLoops(-1, LoopType.Yoyo);
+        // An endless yoyo loop, two units up and back each second, starts on every open(); the
+        // last open's loop is first rewound to the sign's resting spot and killed.
+        if (m_flashlightSignTween != null && m_flashlightSignTween.IsActive())
+        {
+            m_flashlightSignTween.Rewind();
+            m_flashlightSignTween.Kill();
+        }
+        m_flashlightSignTween = m_flashlightSign.GetComponent<RectTransform>().DOAnchorPos(m_flashlightSign.GetComponent<RectTransform>().anchoredPosition + Vector2.up * 2.0f, 1.0f).SetLoops(-1, LoopType.Yoyo);
         m_flashlightTabs.init();
 
         m_charmMenu.initialize();

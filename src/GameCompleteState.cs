@@ -148,6 +148,7 @@ public class GameCompleteState : ZennoMexState
 		yield return new WaitForEndOfFrame();
 		// The texture is released one frame after the share call so the share dialog can still
 		// read it.
+		UnityEngine.Object.Destroy(shareImage);
 		m_shareController.m_shareTexture = null;
 		m_continueScreen.hideOverlay();
 	}

@@ -347,6 +347,7 @@ public class GameContinueState : ZennoMexState
 		EasyMobile.Sharing.ShareTexture2D(shareImage, "zennomex-screen-share", "Playing Candies ’n Curses 🍭✌️ @alnerix", string.Empty);
 		// clear
 		yield return new WaitForEndOfFrame();
+		UnityEngine.Object.Destroy(shareImage);
 		m_shareController.m_shareTexture = null;
 		m_continueScreen.hideOverlay();
 

@@ -29,10 +29,14 @@ public class GenericPopupChoice : View
 	/* Class Variables */
 	private Tweener m_containerMove = null;
 	private Tweener m_backgroundFade = null;
+	private float m_containerPosY;
 
 	public override void initialize(ApplicationController p_controller)
 	{
 		base.initialize(p_controller);
+
+		// The laid-out position, kept as the target of every open.
+		m_containerPosY = m_container.anchoredPosition.y;
 
 		m_continueButton.onClick.AddListener(OnContinueButton);
 		m_closeButton.onClick.AddListener(OnCloseButton);
@@ -49,9 +53,7 @@ public class GenericPopupChoice : View
 
 	public override void open()
 	{
-		// The laid-out position is the target, so the container must be back in place before each
-		// open.
-		float finalPosY = m_container.anchoredPosition.y;
+		float finalPosY = m_containerPosY;
 
 		m_container.anchoredPosition = new Vector2(m_container.anchoredPosition.x, getOutYPos());
 		m_background.alpha = 0;

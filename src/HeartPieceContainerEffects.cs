@@ -90,7 +90,11 @@ public class HeartPieceContainerEffects : ViewComponent
             
             if (heartData.heartSpirits >= 3)
             {
-                seq.AppendCallback(() => m_heartPieceContainer.grantHeart(m_heartContainer));
+                // This sequence waits, paused, until the granted heart's own animation is done.
+                seq.AppendCallback(() => {
+                    seq.Pause();
+                    m_heartPieceContainer.grantHeart(m_heartContainer).OnComplete(() => seq.Play());
+                });
                 seq.AppendInterval(1);
             }
             

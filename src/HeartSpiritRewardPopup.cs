@@ -16,7 +16,7 @@ public class HeartSpiritRewardPopup : ViewComponent
         m_heartSpiritTitle.text = string.Format("+{0} HEART SPIRITS", p_increase);
 
         int maxHeartSpirts = 3;
-        int totalHeartSpirits = data.heartData.heartSpirits + p_increase;
+        int totalHeartSpirits = data.heartData.heartSpirits + data.heartData.heartSpiritsToBeAdded;
         
         if (totalHeartSpirits >= maxHeartSpirts)
         {

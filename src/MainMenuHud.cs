@@ -99,9 +99,9 @@ public class MainMenuHud : ZennoMexView
 
         if (m_heartsVisible)
         {
-            // The outgoing panel slides left by its height, not its width, then is hidden and
-            // moved back to zero, ready for the next swap.
-            Utils.getRect(m_xpCanvas).DOAnchorPosX(-Utils.getRect(m_xpCanvas).sizeDelta.y, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
+            // The outgoing panel slides left by its width, then is hidden and moved back to zero,
+            // ready for the next swap.
+            Utils.getRect(m_xpCanvas).DOAnchorPosX(-Utils.getRect(m_xpCanvas).sizeDelta.x, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
             {
                 m_xpCanvas.alpha = 0;
                 Utils.getRect(m_xpCanvas).anchoredPosition = Vector2.zero;
@@ -120,7 +120,7 @@ public class MainMenuHud : ZennoMexView
         }
         else
         {
-            Utils.getRect(m_heartCanvas).DOAnchorPosX(-Utils.getRect(m_heartCanvas).sizeDelta.y, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
+            Utils.getRect(m_heartCanvas).DOAnchorPosX(-Utils.getRect(m_heartCanvas).sizeDelta.x, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
             {
                 m_heartCanvas.alpha = 0;
                 Utils.getRect(m_heartCanvas).anchoredPosition = Vector2.zero;

@@ -110,10 +110,9 @@ public class MainMenuScreen : ZennoMexView
             m_quitGamePrompt.continueAction += m_controller.quitGame;
         }
 
-        if(Input.GetKeyDown(KeyCode.N))
+        if(Application.isEditor && Input.GetKeyDown(KeyCode.N))
         {
-            // The N key forces a sample challenge notification, and this check has no editor-only
-            // guard.
+            // In the editor, the N key forces a sample challenge notification.
             showChallengeCompleteNotification(new DailyChallengeState { ghostId = "skeleton", maxCount = 80 });
         }
     }
@@ -207,7 +206,9 @@ public class MainMenuScreen : ZennoMexView
         m_mainMenuContainer.gameObject.SetActive(false);
         flashlightScreen.gameObject.SetActive(true);
         flashlightScreen.open();
-        // Added on each open and removed in OnBackPressed, so only one subscription stays active.
+        // Taken off before it is added, so an open that comes again before back leaves one
+        // subscription; OnBackPressed removes it.
+        flashlightScreen.backPressedAction -= OnBackPressed;
         flashlightScreen.backPressedAction += OnBackPressed;
 
         m_spawnBats = false;

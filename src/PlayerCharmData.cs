@@ -50,7 +50,7 @@ public class PlayerCharmData
         List<GDECharmData> charmList = GDEDataManager.GetAllItems<GDECharmData>();
 
         int charmChance = UnityEngine.Random.Range(0, 100);
-        if (charmChance <= GameSettings.PERCENT_CHANCE_DROP_FLAME)
+        if (charmChance < GameSettings.PERCENT_CHANCE_DROP_FLAME)
         {
             charmList = charmList.FindAll(x => x.rarity.Equals("COMMON"));
             charm = charmList[UnityEngine.Random.Range(0, charmList.Count)];

@@ -181,8 +181,8 @@ public class SalePromotion : ZennoMexView
 
         m_rewardScreen = m_viewController.open<LootBoxRewardScreen>(ViewDefinition.LOOT_BOX_REWARDS_SCREEN);
         m_rewardScreen.setupIapReward("Remove Ads");
-        // A new handler is added before each step and none is removed, so one close can fire
-        // several handlers. The flag is reset right after, so only the next close ends the wait.
+        // A handler is added before each step and takes itself off when it fires, so each close
+        // ends one wait.
         m_rewardScreen.closeComplete += OnLootBoxOpened;
         m_closeLootBoxClicked = false;
         while (!m_closeLootBoxClicked) {
@@ -211,6 +211,7 @@ public class SalePromotion : ZennoMexView
 
     void OnLootBoxOpened()
     {
+        m_rewardScreen.closeComplete -= OnLootBoxOpened;
         m_closeLootBoxClicked = true;
     }
 }

@@ -102,9 +102,9 @@ public class ShareController : ZennoMexController {
                         continue;
                     }
 
-                    // The glyph's row inside its atlas is added to y, so the glyph's position in
-                    // the atlas shifts it vertically on the picture.
-                    plotY = y + j;
+                    // The row is counted from the glyph's own bottom, not from its place in the
+                    // atlas.
+                    plotY = y + (j - (int)sprite.textureRect.y);
                     m_shareTexture.SetPixel(plotX, plotY, pixel);
                 }
                 // plotX is never reset between glyphs, so each digit follows straight after the

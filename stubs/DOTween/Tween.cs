@@ -18,6 +18,8 @@ namespace DG.Tweening
 		internal TweenCallback onStart, onUpdate, onComplete, onKill;
 		internal Sequence parent;
 		internal bool active = true;
+		/// <summary>False while paused: the tween manager does not advance it.</summary>
+		internal bool playing = true;
 		internal bool started;
 		private bool m_completeFired;
 		private float m_position;
@@ -317,7 +319,7 @@ namespace DG.Tweening
 		{
 			foreach (Tween tween in s_tweens.ToArray())
 			{
-				if (tween.active && tween.parent == null) tween.update(p_deltaTime);
+				if (tween.active && tween.parent == null && tween.playing) tween.update(p_deltaTime);
 			}
 			s_tweens.RemoveAll(t => !t.active || t.parent != null);
 		}

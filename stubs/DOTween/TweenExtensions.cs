@@ -14,6 +14,26 @@ namespace DG.Tweening
 			if (t != null) t.kill(complete);
 		}
 
+		/// <summary>Back to the start values; the tween then waits, paused.</summary>
+		public static void Rewind(this Tween t, bool includeDelay = true)
+		{
+			if (t == null || !t.active) return;
+			if (t.started) t.goTo(t.delay);
+			t.playing = false;
+		}
+
+		public static T Pause<T>(this T t) where T : Tween
+		{
+			if (t != null) t.playing = false;
+			return t;
+		}
+
+		public static T Play<T>(this T t) where T : Tween
+		{
+			if (t != null) t.playing = true;
+			return t;
+		}
+
 		/// <summary>Seconds of one loop, or of all loops (infinite for infinite loops); the delay is not counted.</summary>
 		public static float Duration(this Tween t, bool includeLoops = true)
 		{

@@ -219,5 +219,15 @@ public class DailyChallengeTests
 		CharmState charm = player.charmData.charmStates.First(x => x.upgrades > 0);
 		charm.level = charm.upgrades;
 		Assert.False(onlyCandyOrCurse());
+
+		// With only that charm to upgrade, no kind that can't be done is drawn or rerolled into.
+		Func<DailyChallengeState, bool> undoable = x => x.purchaseFlashlightChallenge || x.purchaseCharmChallenge || x.purchaseAnyChallenge || x.upgradeFlashlightChallenge;
+		for (int i = 0; i < 60; i++)
+		{
+			controller.reloadDailyChallenges();
+			Assert.False(undoable(challenge(player, 2)));
+			controller.rerollSelectedChallenge(challenge(player, 2));
+			Assert.False(undoable(challenge(player, 2)));
+		}
 	}
 }

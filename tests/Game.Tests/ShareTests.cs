@@ -31,10 +31,10 @@ public class ShareTests
 
 		ApplicationController app = TestGame.bootToMenu();
 		ShareController share = app.get<ShareController>();
-		// The controller's art is scene data: a font whose "7" is 3x5 white, a 4x4 red soul icon and
-		// 2x2 green, yellow and purple slot frames.
+		// The controller's art is scene data: a font whose "7" is 3x5 white in the top half of its
+		// atlas, a 4x4 red soul icon and 2x2 green, yellow and purple slot frames.
 		share.m_font.m_characters = "7";
-		share.m_font.m_sprites = new[] { Sprite.Create(solid(3, 5, Color.white), new Rect(0, 0, 3, 5), Vector2.zero) };
+		share.m_font.m_sprites = new[] { Sprite.Create(solid(3, 10, Color.white), new Rect(0, 5, 3, 5), Vector2.zero) };
 		share.m_soulIcon = solid(4, 4, Color.red);
 		share.m_flashlightSlot = solid(2, 2, Color.green);
 		share.m_charmSlot = solid(2, 2, Color.yellow);

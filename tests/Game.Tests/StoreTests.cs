@@ -36,6 +36,32 @@ public class StoreTests
 	}
 
 	[Fact]
+	public void aStoreLeftInItsFirstSecondLeavesOneWayBackToTheTitle()
+	{
+		ApplicationController app = menu();
+		ViewController views = app.get<ViewController>();
+		views.close(ViewDefinition.GENERIC_POPUP_CHOICE);
+		button(Object.FindObjectOfType<FlashlightScreen>(), "m_storeButton").onClick.Invoke();
+		Engine.run(0.5f);
+		views.getView<IAPScreen>(ViewDefinition.IAP_SCREEN).m_exitButton.onClick.Invoke();
+		Engine.run(3f);
+		Assert.Equal(StateDefinition.FLASHLIGHT_SELECT, app.state());
+
+		// Back scrolls to the title once, so when Start leaves it again its blinking prompt stays out.
+		Input.press(KeyCode.Escape);
+		Engine.run(3f);
+		MainMenuScreen title = Object.FindObjectOfType<MainMenuScreen>();
+		button(title, "m_startButton").onClick.Invoke();
+		Engine.run(1f);
+		Image prompt = MenuScene.part<Image>(title, "m_tapToStart");
+		for (int i = 0; i < 60; i++)
+		{
+			Engine.step();
+			Assert.Equal(0f, prompt.color.a);
+		}
+	}
+
+	[Fact]
 	public void storeListsItemsUnpaidPurchaseFailsAndPaidOnesGrantTheirReward()
 	{
 		ApplicationController app = menu();
