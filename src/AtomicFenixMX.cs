@@ -34,10 +34,9 @@ public class AtomicFenixMX : RegularFlashlight {
 
 	public override void OnDidDamage(HitBox p_hitBox){
 		base.OnDidDamage(p_hitBox);
-		// Random.Range(0,100) returns 0–99 and the test uses <=, so a chance of 15 passes 16
-		// values out of 100.
+		// Random.Range(0,100) returns 0–99, so a chance of 15 passes 15 values out of 100.
 		int randomPercentage = Random.Range(0, 100);
-		if(randomPercentage <= m_dropFlameChance){
+		if(randomPercentage < m_dropFlameChance){
 			FlambeauFlame flame = m_gameController.currentRoom.spawnProjectile<FlambeauFlame>(m_mollisFire.gameObject, true);
 			flame.position = p_hitBox.entity.spriteRenderer.transform.position;
 			flame.shoot(0.5f, Vector2.down, m_player.facingDireciton);

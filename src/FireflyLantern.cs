@@ -24,6 +24,7 @@ public class FireflyLantern : FlashlightEntity
   protected bool m_updateStartAnim;
   protected float m_startAnimRadius;
   protected Vector3 m_startCenter;
+  protected Tweener m_startAnimTween;
 
   /// <summary>
   /// Orbit center sits CENTER_OFFSET_Y below the entity, e.g. an entity at (2, 3) orbits around (2,
@@ -155,8 +156,12 @@ public class FireflyLantern : FlashlightEntity
     m_startCenter = m_renderer.transform.position;
     createOrbs ();
 
-    // Radius grows to RADIUS over 2 seconds; OutBack overshoots slightly before settling.
-    DOTween
+    // Radius grows to RADIUS over 2 seconds; OutBack overshoots slightly before settling. The last
+    // room's intro, if still running, is stopped so that it cannot end this one.
+    if (m_startAnimTween != null && m_startAnimTween.IsActive ()) {
+      m_startAnimTween.Kill ();
+    }
+    m_startAnimTween = DOTween
       .To (() => m_startAnimRadius, x => m_startAnimRadius = x, RADIUS, 2f)
       .SetEase (Ease.OutBack)
       .OnComplete (() => {

@@ -329,11 +329,11 @@ public class GameHud : View
 	}
 
 	/// <summary>
-	/// Losing focus goes through the toggle, so it also resumes if already paused.
+	/// Losing focus pauses gameplay through the toggle; a game already paused stays paused.
 	/// </summary>
 	private void OnApplicationFocus(bool hasFocus)
 	{
-		if (!hasFocus) {
+		if (!hasFocus && m_stateController.currentState == StateDefinition.GAME_UPDATE) {
 			OnPauseButton();
 		}
 	}

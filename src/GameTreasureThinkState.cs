@@ -55,6 +55,7 @@ public class GameTreasureThinkState : ZennoMexState
 	
 	public override void exit()
 	{
+		m_gameHud.treasureDescriptionView.treasureTakePressedAction -= OnTreasureTake;
 		m_player.playingAnimationFromOutside = false;
 	}
 	

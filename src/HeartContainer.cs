@@ -96,8 +96,17 @@ public class HeartContainer : MonoBehaviour {
   }
 
   /// <summary>
-  /// Only the first subscription is removed here. If this object is enabled again, updates stop
-  /// until they are set up again.
+  /// Subscribes again to the Health that OnDisable let go, so hearts shown again keep updating.
+  /// </summary>
+  void OnEnable() {
+    if (m_health) {
+      m_health.OnDamaged += OnDamaged;
+      m_health.OnDeath += OnDeath;
+    }
+  }
+
+  /// <summary>
+  /// Only the first subscription is removed here; OnEnable adds it back.
   /// </summary>
   void OnDisable() {
     if (m_health) {

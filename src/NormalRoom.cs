@@ -164,8 +164,8 @@ public class NormalRoom : Room
 		for (int i = 0; i < m_currentWave.spawners.Count; i++)
 		{
             // Checked before each spawner ticks, so the count can pass the cap by what one spawner
-            // adds; with 20 live enemies spawning still runs, and it stops only from 21.
-            if(m_spawnedEnemies.Count > MAX_SPAWNED_ENEMIES)
+            // adds; spawning stops once 20 enemies are live.
+            if(m_spawnedEnemies.Count >= MAX_SPAWNED_ENEMIES)
                 break;
 
             m_currentWave.spawners[i].update(p_delta);

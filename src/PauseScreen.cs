@@ -118,8 +118,8 @@ public class PauseScreen : ZennoMexView
 
     /// <summary>
     /// Child i of the layout shows treasure i. The layout needs at least as many children as there
-    /// are equipped treasures, or GetChild throws. Each open adds another selectAction handler to
-    /// the same displays.
+    /// are equipped treasures, or GetChild throws. Each open takes its selectAction handler off
+    /// before adding it, so a display keeps one.
     /// </summary>
     void initTreasureDisplay()
     {
@@ -130,6 +130,7 @@ public class PauseScreen : ZennoMexView
             Transform child = m_treasureIconLayout.GetChild(i);
             UITreasureDisplay display = child.GetComponent<UITreasureDisplay>();
             display.init(gameState.equipedTreasures[i]);
+            display.selectAction -= OnTreasureSelected;
             display.selectAction += OnTreasureSelected;
         }
 
@@ -147,6 +148,7 @@ public class PauseScreen : ZennoMexView
             CharmView charmView = child.GetComponent<CharmView>();
             charmView.initialize();
             charmView.setCharm(new GameDataEditor.GDECharmData(m_currentFlashlightState.charms[i]));
+            charmView.selectedCharm -= OnCharmSelected;
             charmView.selectedCharm += OnCharmSelected;
             charmView.m_icon.enabled = true;
         }
@@ -162,8 +164,7 @@ public class PauseScreen : ZennoMexView
         m_currentFlashlightState = m_dataController.playerData.getFlashlightState(m_currentFlashlightData.Key);
 
         m_flashlightIcon.sprite = Utils.ToSprite(string.Format("{0}-icon", m_currentFlashlightData.spritePath));
-        // AddListener is called on every open and this listener is never removed, so handlers pile
-        // up across opens.
+        // Added on every open; removeListeners takes it off again when the screen closes.
         m_flashlightButton.onClick.AddListener(OnFlashlightSelected);
     }
 
@@ -317,6 +318,7 @@ public class PauseScreen : ZennoMexView
         m_headerPlayButton.onClick.RemoveListener(OnPlayButton);
         m_playButton.onClick.RemoveListener(OnPlayButton);
         m_restartButton.onClick.RemoveListener(OnRestartButton);
+        m_flashlightButton.onClick.RemoveListener(OnFlashlightSelected);
         m_settingsButton.onClick.RemoveListener(OnSettingsButton);
         m_dailyChallengeButton.onClick.RemoveListener(openDailyChallenges);
         m_exitButton.onClick.RemoveListener(OnExitButton);

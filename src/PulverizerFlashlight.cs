@@ -165,8 +165,8 @@ public class PulverizerFlashlight : RegularFlashlight
     grenade.m_pillarDuration = m_pillarDuration;
 
     float offset = 0.25f;
-    // Throw leans forward and up: facing right gives (0.75, 1.25), facing left (-1.25, 1.25).
-    Vector2 force = new Vector2 (m_player.facingDireciton - offset, 1f + offset);
+    // Throw leans forward and up: facing right gives (0.75, 1.25), facing left (-0.75, 1.25).
+    Vector2 force = new Vector2 (m_player.facingDireciton * (1f - offset), 1f + offset);
 
     grenade.shootBody (FIREBALL_SPEED, force);
   }

@@ -75,13 +75,13 @@ public class RegularFlashlight : FlashlightEntity
   public override void OnDidDamage (HitBox p_hitBox)
   {
     m_flashTimer = 0f;
-    m_lightBeamOverlay.color = Color.white;
 
     // Completes the running punch first so the scale returns to normal before a new punch starts,
-    // instead of stacking.
+    // instead of stacking; its completion clears the overlay before this hit's flash is set.
     if (m_lightPunchTween != null && m_lightPunchTween.IsActive ()) {
       m_lightPunchTween.Kill (true);
     }
+    m_lightBeamOverlay.color = Color.white;
 
     m_lightPunchTween = m_lightBeamOverlay.transform
       .DOPunchScale (Vector2.one * 0.5f, 0.2f, 1, 1)

@@ -231,7 +231,7 @@ public class Spider : EnemyEntity {
 		TileEffect tile = m_gameController.currentRoom.spawnEntity<TileEffect>(m_tileEffect, true);
 		// The effect goes one unit past the spider, into the surface it landed on.
 		Vector2 dir = m_ceilingJumper ? Vector2.up : Vector2.down;
-		tile.position = position - dir;
+		tile.position = position + dir;
 		tile.place(dir);
 	}
 

@@ -63,9 +63,13 @@ public class PauseTests
 		Assert.Equal(1f, GameTime.timeScale);
 		Assert.Null(views.getView<GameCountdownScreen>(ViewDefinition.GAME_COUNT_DOWN));
 
-		// The phone's back button pauses too, and the HUD's pause button resumes.
+		// The phone's back button pauses too, leaving the game keeps it paused, and the HUD's pause
+		// button resumes.
 		Input.press(KeyCode.Escape);
 		Engine.step();
+		Assert.Equal(StateDefinition.GAME_PAUSE, app.state());
+		Engine.quit();
+		Engine.run(1f);
 		Assert.Equal(StateDefinition.GAME_PAUSE, app.state());
 		hud.m_pauseButton.onClick.Invoke();
 		Engine.run(0.6f);

@@ -238,6 +238,30 @@ public class RunTests
 	}
 
 	[Fact]
+	public void thePulverizersGrenadeIsThrownAsFarFacingLeftAsFacingRight()
+	{
+		ApplicationController app = TestRun.menu(TestRun.flashlights().FindIndex(x => x.Key == "Pulverizer"));
+		TestRun.play(app);
+		Player player = app.get<GameController>().player;
+		Vector2[] velocities = new Vector2[2];
+		int[] facing = new int[2];
+		for (int i = 0; i < 2; i++)
+		{
+			// A swipe turns the hero the other way before each throw; the pool hands the same grenade out again.
+			Input.press(player.facingDireciton > 0 ? KeyCode.LeftArrow : KeyCode.RightArrow);
+			Grenade grenade = null;
+			TestRun.runUntil(() => Object.FindObjectsOfType<Grenade>().Length == 0, 10f);
+			TestRun.runUntil(() => (grenade = Object.FindObjectsOfType<Grenade>().FirstOrDefault()) != null, 10f);
+			velocities[i] = MenuScene.part<Vector2>(grenade, "m_velocity");
+			facing[i] = player.facingDireciton;
+		}
+
+		Assert.Equal(-facing[0], facing[1]);
+		Assert.Equal(facing[0], System.Math.Sign(velocities[0].x));
+		Assert.Equal(-velocities[0].x, velocities[1].x, 3);
+	}
+
+	[Fact]
 	public void theLanternsOrbsStayInPlayAndAReapersBulletLeavesItsReaper()
 	{
 		int page = TestRun.flashlights().FindIndex(x => x.Key == GDEItemKeys.Flashlight_FireflyLantern);
