@@ -89,15 +89,8 @@ public class DailyChallengeController : ZennoMexController {
         // Upgradeable means level at most upgrades: levels start at 1 and go to upgrades + 1.
         int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
         int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
-        // Candy and curse are always available; each later type is in the pool only when it
-        // applies, so an unavailable type is never drawn.
-        List<int> challengeTypes = new List<int> { 0, 1 };
-        if(getUnpurchasedFlashlightCount > 0) challengeTypes.Add(2);
-        if(getUnpurchasedCharmCount > 0) challengeTypes.Add(3);
-        if(getUpgradeableFlashlightCount > 0) challengeTypes.Add(4);
-        if(getUpgradeableCharmCount > 0) challengeTypes.Add(5);
-        if((getUnpurchasedFlashlightCount + getUnpurchasedCharmCount) > 0) challengeTypes.Add(6);
-        if((getUpgradeableFlashlightCount + getUpgradeableCharmCount) > 0) challengeTypes.Add(7);
+        // Only the types that can be done are drawn.
+        List<int> challengeTypes = getChallengeTypes(getUnpurchasedFlashlightCount, getUnpurchasedCharmCount, getUpgradeableFlashlightCount, getUpgradeableCharmCount);
         int nextChallenge = challengeTypes[UnityEngine.Random.Range(0, challengeTypes.Count)];
         if(nextChallenge == 0) {
             challenge.candyChallenge = true;
@@ -173,14 +166,7 @@ public class DailyChallengeController : ZennoMexController {
             int getUnpurchasedCharmCount = playerData.charmData.charmStates.Count(x => !x.purchased && !x.hidden);
             int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
             int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
-            // Same pool of types as in reloadDailyChallenges; change both together.
-            List<int> challengeTypes = new List<int> { 0, 1 };
-            if(getUnpurchasedFlashlightCount > 0) challengeTypes.Add(2);
-            if(getUnpurchasedCharmCount > 0) challengeTypes.Add(3);
-            if(getUpgradeableFlashlightCount > 0) challengeTypes.Add(4);
-            if(getUpgradeableCharmCount > 0) challengeTypes.Add(5);
-            if((getUnpurchasedFlashlightCount + getUnpurchasedCharmCount) > 0) challengeTypes.Add(6);
-            if((getUpgradeableFlashlightCount + getUpgradeableCharmCount) > 0) challengeTypes.Add(7);
+            List<int> challengeTypes = getChallengeTypes(getUnpurchasedFlashlightCount, getUnpurchasedCharmCount, getUpgradeableFlashlightCount, getUpgradeableCharmCount);
             int nextChallenge = challengeTypes[UnityEngine.Random.Range(0, challengeTypes.Count)];
             if(nextChallenge == 0) {
                 challenge.candyChallenge = true;
@@ -436,6 +422,22 @@ public class DailyChallengeController : ZennoMexController {
         if(mainmenu) {
             mainmenu.showChallengeCompleteNotification(p_challenge);
         }
+    }
+
+    /// <summary>
+    /// The challenge types that can be done, by number: candy (0) and curse (1) always; purchase
+    /// flashlight (2), purchase charm (3), upgrade flashlight (4), upgrade charm (5), purchase any (6)
+    /// and upgrade any (7) while something is left to buy or upgrade.
+    /// </summary>
+    private List<int> getChallengeTypes(int p_unpurchasedFlashlights, int p_unpurchasedCharms, int p_upgradeableFlashlights, int p_upgradeableCharms) {
+        List<int> challengeTypes = new List<int> { 0, 1 };
+        if(p_unpurchasedFlashlights > 0) challengeTypes.Add(2);
+        if(p_unpurchasedCharms > 0) challengeTypes.Add(3);
+        if(p_upgradeableFlashlights > 0) challengeTypes.Add(4);
+        if(p_upgradeableCharms > 0) challengeTypes.Add(5);
+        if((p_unpurchasedFlashlights + p_unpurchasedCharms) > 0) challengeTypes.Add(6);
+        if((p_upgradeableFlashlights + p_upgradeableCharms) > 0) challengeTypes.Add(7);
+        return challengeTypes;
     }
 
     /// <summary>
