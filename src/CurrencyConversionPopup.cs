@@ -77,7 +77,7 @@ public class CurrencyConversionPopup : ZennoMexView
 		}
 
 		m_economyController.purchaseUsingSouls(cost, GameSettings.ECTOPLASM_ITEM_TYPE, GameSettings.ECTOPLASM_ITEM_TYPE);
-		m_economyController.giveEcoplasmCurrency(m_ectoplasmNeeded, GameSettings.IAP_ITEM_TYPE);
+		m_economyController.giveEctoplasmCurrency(m_ectoplasmNeeded, GameSettings.IAP_ITEM_TYPE);
 		m_ectoplasmNeeded = 0;
 
 		AudioController.Play("UI-ClaimReward");

@@ -185,7 +185,7 @@ public class DailyChallengesPopup : ZennoMexView
 		playerData.totalDailyChallengesCompleted++;
 
 		m_economyController.giveSoulCurrency(challenge.getSoulReward(), GameSettings.DAILY_CHALLENGE_REWARD);
-		m_economyController.giveEcoplasmCurrency(challenge.getEctoplasmReward(), GameSettings.DAILY_CHALLENGE_REWARD);
+		m_economyController.giveEctoplasmCurrency(challenge.getEctoplasmReward(), GameSettings.DAILY_CHALLENGE_REWARD);
 		m_achievementsController.OnDailyChallengeCompleted();
 		m_dataController.save();
 

@@ -62,7 +62,7 @@ public class EconomyController : ZennoMexController
 	/// </summary>
 	/// <param name="amount">Amount.</param>
 	/// <param name="item">Reason for gaining</param>
-	public void giveEcoplasmCurrency(int p_amount, string p_reason)
+	public void giveEctoplasmCurrency(int p_amount, string p_reason)
 	{
 		PlayerData playerData = m_dataController.playerData;
 		playerData.ectoplasm += p_amount;

@@ -94,7 +94,7 @@ public class GameCompleteState : ZennoMexState
 
         // Currency is only paid out here on exit, so leaving the run any other way gives nothing.
         m_economyController.giveSoulCurrency(state.totalSoulsCollected, "gameplay");
-        m_economyController.giveEcoplasmCurrency(state.totalEctoplasmCollected, "gameplay");
+        m_economyController.giveEctoplasmCurrency(state.totalEctoplasmCollected, "gameplay");
 
 		m_dataController.playerData.totalRunsCompleted++;
 		m_dataController.save();

@@ -361,7 +361,7 @@ public class GameContinueState : ZennoMexState
 		GameState state = m_gameController.gameState;
         
         m_economyController.giveSoulCurrency(state.totalSoulsCollected, "gameplay");
-        m_economyController.giveEcoplasmCurrency(state.totalEctoplasmCollected, "gameplay");
+        m_economyController.giveEctoplasmCurrency(state.totalEctoplasmCollected, "gameplay");
 
 		m_dataController.playerData.totalRunsCompleted++;
 		m_dataController.save();

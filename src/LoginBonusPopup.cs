@@ -108,7 +108,7 @@ public class LoginBonusPopup : ZennoMexView
 				m_economyController.giveSoulCurrency(reward.souls, GameSettings.LOGIN_BONUS_ITEM_TYPE);
 			}
 			if (reward.ectoplasm > 0) {
-				m_economyController.giveEcoplasmCurrency(reward.ectoplasm, GameSettings.LOGIN_BONUS_ITEM_TYPE);
+				m_economyController.giveEctoplasmCurrency(reward.ectoplasm, GameSettings.LOGIN_BONUS_ITEM_TYPE);
 			}
 			rewardState.claimed = true;
 		}
