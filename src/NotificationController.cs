@@ -43,14 +43,14 @@ public class NotificationController : ZennoMexController
     {
         m_prepareDailyChallengeNotification = true;
         // Get all pending notifications from local storage
-        EasyMobile.Notifications.GetPendingLocalNotifications(OnPendingNotificationsRecieved);
+        EasyMobile.Notifications.GetPendingLocalNotifications(OnPendingNotificationsReceived);
     }
 
     /// <summary>
     /// Reads CHALLENGE_TYPE from each pending request; a request without that key throws. A
     /// surviving daily challenge stops a duplicate being scheduled.
     /// </summary>
-    private void OnPendingNotificationsRecieved(NotificationRequest[] pendingRequests)
+    private void OnPendingNotificationsReceived(NotificationRequest[] pendingRequests)
     {
         m_prepareDailyChallengeNotification = true;
         for (int i = 0; i < pendingRequests.Length; i++)
