@@ -63,7 +63,7 @@ public class NotificationController : ZennoMexController
 
             bool isChallenge = challengeType.Equals(DAILY_CHALLENGE_NOTIFICATION_KEY);
 
-            if (((TimeSpan)(pendingRequest.nextTriggerDate - DateTime.Now)).TotalHours < MAX_TIME_AFTER_OPEN_CAN_BE_NOTIFIED)
+            if ((pendingRequest.nextTriggerDate - DateTime.Now).TotalHours < MAX_TIME_AFTER_OPEN_CAN_BE_NOTIFIED)
             {
                 EasyMobile.Notifications.CancelPendingLocalNotification(pendingRequest.id);
             }
