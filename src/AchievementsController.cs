@@ -22,13 +22,13 @@ public class AchievementsController : ZennoMexController {
         PlayerData playerData = m_dataController.playerData;
         // The else-if chain means crossing 20000 reports only the 20000 tier; lower tiers rely on
         // having been reported when their own threshold was crossed.
-        if(playerData.totalDailyChallengesCompleted >= 50000) {
+        if(playerData.totalDailyChallengesCompleted >= GameSettings.DAILY_CHALLENGE_ACHIEVEMENT_3) {
             EasyMobile.GameServices.ReportAchievementProgress("Challenge Master", 100);
         }
-        else if(playerData.totalDailyChallengesCompleted >= 20000) {
+        else if(playerData.totalDailyChallengesCompleted >= GameSettings.DAILY_CHALLENGE_ACHIEVEMENT_2) {
             EasyMobile.GameServices.ReportAchievementProgress("Challenge Crusher", 100);
         }
-        else if(playerData.totalDailyChallengesCompleted >= 5000) {
+        else if(playerData.totalDailyChallengesCompleted >= GameSettings.DAILY_CHALLENGE_ACHIEVEMENT_1) {
             EasyMobile.GameServices.ReportAchievementProgress("Challenge Seeker", 100);
         }
     }
@@ -41,16 +41,16 @@ public class AchievementsController : ZennoMexController {
         PlayerData playerData = m_dataController.playerData;
         // Highest threshold first, so exactly one enemy tier is reported per call; below 1000
         // nothing is sent.
-        if(playerData.totalEnemiesDefeated >= 25000) {
+        if(playerData.totalEnemiesDefeated >= GameSettings.GHOST_DEFEATED_ACHIEVEMENT_4) {
             EasyMobile.GameServices.ReportAchievementProgress("Ghost Assassin", 100);
         }
-        else if(playerData.totalEnemiesDefeated >= 10000) {
+        else if(playerData.totalEnemiesDefeated >= GameSettings.GHOST_DEFEATED_ACHIEVEMENT_3) {
             EasyMobile.GameServices.ReportAchievementProgress("Ghost Buster", 100);
         }
-        else if(playerData.totalEnemiesDefeated >= 3000) {
+        else if(playerData.totalEnemiesDefeated >= GameSettings.GHOST_DEFEATED_ACHIEVEMENT_2) {
             EasyMobile.GameServices.ReportAchievementProgress("Ghost Exterminator", 100);
         }
-        else if(playerData.totalEnemiesDefeated >= 1000) {
+        else if(playerData.totalEnemiesDefeated >= GameSettings.GHOST_DEFEATED_ACHIEVEMENT_1) {
             EasyMobile.GameServices.ReportAchievementProgress("Ghost Slayer", 100);
         }
     }
@@ -62,13 +62,13 @@ public class AchievementsController : ZennoMexController {
 
         PlayerData playerData = m_dataController.playerData;
         // Checks the same cumulative-tier pattern on souls; below 5000 no report is made.
-        if(playerData.totalSoulsCollected >= 50000) {
+        if(playerData.totalSoulsCollected >= GameSettings.SOUL_COLLECTION_ACHIEVEMENT_3) {
             EasyMobile.GameServices.ReportAchievementProgress("Sovereign of Souls", 100);
         }
-        else if(playerData.totalSoulsCollected >= 20000) {
+        else if(playerData.totalSoulsCollected >= GameSettings.SOUL_COLLECTION_ACHIEVEMENT_2) {
             EasyMobile.GameServices.ReportAchievementProgress("Soul Queen", 100);
         }
-        else if(playerData.totalSoulsCollected >= 5000) {
+        else if(playerData.totalSoulsCollected >= GameSettings.SOUL_COLLECTION_ACHIEVEMENT_1) {
             EasyMobile.GameServices.ReportAchievementProgress("Soul Reaper", 100);
         }
     }
@@ -80,16 +80,16 @@ public class AchievementsController : ZennoMexController {
 
         PlayerData playerData = m_dataController.playerData;
         // Levels below 10 report nothing; a jump from 9 to 25 reports only the 20 tier.
-        if(playerData.levelData.level >= 40) {
+        if(playerData.levelData.level >= GameSettings.LEVEL_UP_ACHIEVEMENT_4) {
             EasyMobile.GameServices.ReportAchievementProgress("Ultimate Power", 100);
         }
-        else if(playerData.levelData.level >= 30) {
+        else if(playerData.levelData.level >= GameSettings.LEVEL_UP_ACHIEVEMENT_3) {
             EasyMobile.GameServices.ReportAchievementProgress("Super Strength", 100);
         }
-        else if(playerData.levelData.level >= 20) {
+        else if(playerData.levelData.level >= GameSettings.LEVEL_UP_ACHIEVEMENT_2) {
             EasyMobile.GameServices.ReportAchievementProgress("Inner Strength", 100);
         }
-        else if(playerData.levelData.level >= 10) {
+        else if(playerData.levelData.level >= GameSettings.LEVEL_UP_ACHIEVEMENT_1) {
             EasyMobile.GameServices.ReportAchievementProgress("Survivor", 100);
         }
     }
