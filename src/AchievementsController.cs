@@ -121,10 +121,10 @@ public class AchievementsController : ZennoMexController {
         }
 
         PlayerData playerData = m_dataController.playerData;
-        CharmState equipedState = playerData.charmData.getCharmState(p_charmData.Key);
+        CharmState charmState = playerData.charmData.getCharmState(p_charmData.Key);
         // A charm counts as maxed once level exceeds upgrades, matching the same test used for the
         // all-charms check below.
-        bool isMaxed = equipedState.level > equipedState.upgrades;
+        bool isMaxed = charmState.level > charmState.upgrades;
         if(isMaxed) {
             EasyMobile.GameServices.ReportAchievementProgress("Charm Lover", 100);
         }
@@ -166,9 +166,9 @@ public class AchievementsController : ZennoMexController {
         }
 
         PlayerData playerData = m_dataController.playerData;
-        FlashlightState equippedState = playerData.getFlashlightState(p_flashlightData.Key);
+        FlashlightState flashlightState = playerData.getFlashlightState(p_flashlightData.Key);
         // Maxed means level above upgrades, the same rule as for charms.
-        bool isMaxed = equippedState.level > equippedState.upgrades;
+        bool isMaxed = flashlightState.level > flashlightState.upgrades;
         if(isMaxed) {
             EasyMobile.GameServices.ReportAchievementProgress("Flashlight Tinkerer", 100);
         }
@@ -190,7 +190,7 @@ public class AchievementsController : ZennoMexController {
 
         // Both start true, so a game with no candy or no curse treasures reports that achievement
         // at once.
-        bool connisseurCondition = true;
+        bool connoisseurCondition = true;
         bool capturedCondition = true;
 
         PlayerData playerData = m_dataController.playerData;
@@ -201,14 +201,14 @@ public class AchievementsController : ZennoMexController {
             TreasureState treasureState = playerData.treasureData.getTreasureState(treasures[i].Key);
 
             if(treasures[i].treasureType.Equals("CANDY")) {
-                connisseurCondition = connisseurCondition && treasureState.eatenCount > 0;
+                connoisseurCondition = connoisseurCondition && treasureState.eatenCount > 0;
             }
             else if(treasures[i].treasureType.Equals("CURSE")) {
                 capturedCondition = capturedCondition && treasureState.eatenCount > 0;
             }
         }
 
-        if(connisseurCondition) {
+        if(connoisseurCondition) {
             EasyMobile.GameServices.ReportAchievementProgress("Candy Connoisseur", 100);
         }
 
