@@ -18,9 +18,9 @@ public class LoginBonusController : ZennoMexController {
 		m_showLoginRewards = false;
 		LoginBonusData loginBonusData = m_dataController.playerData.loginBonusData;
 		DateTime currentTime = DateTime.Today;
-		DateTime lastRoundPlayedTime = new DateTime(loginBonusData.lastRewardClaimTime);
+		DateTime lastRewardClaimTime = new DateTime(loginBonusData.lastRewardClaimTime);
 
-		if ((currentTime - lastRoundPlayedTime).TotalHours >= 24) {
+		if ((currentTime - lastRewardClaimTime).TotalHours >= 24) {
 			m_showLoginRewards = true;
 			if (loginBonusData.rewardBonusIndex == 0) {
 				reloadLoginRewards();
