@@ -391,7 +391,7 @@ public class CharmMenu : ViewComponent {
          AudioController.Play("UI-ClaimReward");
       } else {
          CurrencyConversionPopup currencyConversionPopup = m_viewController.open<CurrencyConversionPopup>(ViewDefinition.CURRENCY_CONVERSION_POPUP);
-         currencyConversionPopup.setEcoplasmNeeded(price - playerData.ectoplasm);
+         currencyConversionPopup.setEctoplasmNeeded(price - playerData.ectoplasm);
       }
    }
 }

@@ -25,7 +25,7 @@ public class CurrencyConversionPopup : ZennoMexView
 
 	public override void open()
 	{
-		setEcoplasmNeeded(0);
+		setEctoplasmNeeded(0);
 
 		m_convertButton.onClick.AddListener(OnConvertButton);
 		m_closeButton.onClick.AddListener(OnCloseButton);
@@ -50,7 +50,7 @@ public class CurrencyConversionPopup : ZennoMexView
 	/// <summary>
 	/// Sets the ectoplasm to convert; e.g. 30 ectoplasm cost 150 souls at a rate of 5.
 	/// </summary>
-	public void setEcoplasmNeeded(int p_amount)
+	public void setEctoplasmNeeded(int p_amount)
 	{
 		m_ectoplasmNeeded = Mathf.Max(0, p_amount);
 

@@ -744,7 +744,7 @@ public class FlashlightScreen : ZennoMexView
         {
             m_flashlightTv.setPlayerEnabled(false);
             m_currencyConversionPopup = m_viewController.open<CurrencyConversionPopup>(ViewDefinition.CURRENCY_CONVERSION_POPUP);
-            m_currencyConversionPopup.setEcoplasmNeeded(m_currentFlashlight.flashlightState.getUpgradePrice() - m_playerData.ectoplasm);
+            m_currencyConversionPopup.setEctoplasmNeeded(m_currentFlashlight.flashlightState.getUpgradePrice() - m_playerData.ectoplasm);
             // The TV player was switched off for the popup; TurnOnTvCamera switches it back on
             // when the popup closes.
             m_currencyConversionPopup.closeAction += TurnOnTvCamera;
