@@ -29,8 +29,8 @@ public class CharmRewardPopup : ViewComponent
         bool isDuplicate = false;
         bool isNew = false;
         
-        PlayerData dataController = m_dataController.playerData;
-        CharmState charmState = dataController.charmData.getCharmState(p_charmKey);
+        PlayerData playerData = m_dataController.playerData;
+        CharmState charmState = playerData.charmData.getCharmState(p_charmKey);
 
         if (!obtained && !charmState.hidden)
         {

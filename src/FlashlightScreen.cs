@@ -128,8 +128,8 @@ public class FlashlightScreen : ZennoMexView
     public override void open()
     {
         if(m_iPhoneX){
-            RectTransform tmpRect = transform as RectTransform;
-            tmpRect.offsetMax = new Vector2(tmpRect.offsetMax.x, -20);
+            RectTransform screenRect = transform as RectTransform;
+            screenRect.offsetMax = new Vector2(screenRect.offsetMax.x, -20);
         }
 		
         if (m_controller == null)
@@ -330,10 +330,10 @@ public class FlashlightScreen : ZennoMexView
         {
             m_currentPage = m_tabView.currentPage;
             TabPage page = m_tabView.pages[m_currentPage];
-            FlashlightPage flash = page.GetComponent<FlashlightPage>();
-            flash.OnTabSelected();
+            FlashlightPage flashlightPage = page.GetComponent<FlashlightPage>();
+            flashlightPage.OnTabSelected();
             m_flashlightTabs.selectTab(m_currentPage);
-            m_currentFlashlight = flash;
+            m_currentFlashlight = flashlightPage;
             m_playerData.currentFlashlight = m_currentFlashlight.getFlashlightKey();
             m_playerData.flashlightScreenData.currentPage = m_currentPage;
             m_mainMenuHud.refresh();
@@ -644,8 +644,8 @@ public class FlashlightScreen : ZennoMexView
             // OnTabSelected is called again on the current page so it redraws in its purchased
             // state.
             TabPage page = m_tabView.pages[m_currentPage];
-            FlashlightPage flash = page.GetComponent<FlashlightPage>();
-            flash.OnTabSelected();
+            FlashlightPage flashlightPage = page.GetComponent<FlashlightPage>();
+            flashlightPage.OnTabSelected();
 
             m_dailyChallengeController.OnPurchaseFlashlight();
             m_achievementsController.OnPurchaseFlashlight(flashlight);

@@ -41,13 +41,13 @@ public class FlashlightState {
         // Keys of the form "Level<number>" are parsed; a key that fails to parse leaves the light
         // locked.
         string value = levelProgress.Key.Replace("Level", String.Empty);
-        int level;
-        if(Int32.TryParse(value, out level)) {
+        int unlockLevel;
+        if(Int32.TryParse(value, out unlockLevel)) {
             ApplicationController applicationController = Singleton<ApplicationController>.Instance;
             DataController dataController = applicationController.getController<DataController>();
             PlayerData playerData = dataController.playerData;
 
-            if(playerData.levelData.level >= level) {
+            if(playerData.levelData.level >= unlockLevel) {
                 locked = false;
             }
         }
