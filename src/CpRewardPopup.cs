@@ -12,7 +12,6 @@ public class CpRewardPopup : ViewComponent
     {
         m_cpTitleLabel.text = string.Format("+{0} CHARM POINTS", p_increase);
 
-        PlayerData data = m_dataController.playerData;
-        data.charmData.cp += p_increase;
+        m_dataController.playerData.charmData.cp += p_increase;
     }
 }

@@ -288,8 +288,7 @@ public class FlashlightScreen : ZennoMexView
 
         m_tabView.resetTabs();
 
-        DataController data = m_controller.getController<DataController>();
-        m_playerData = data.playerData;
+        m_playerData = m_controller.getController<DataController>().playerData;
 
         // Restores the last viewed page without animation. Update reacts to it on the next frame
         // because m_currentPage was set to -1 in open(), which never matches a real page.
@@ -696,7 +695,6 @@ public class FlashlightScreen : ZennoMexView
         m_flashlightTvContainer.SetActive(true);
         // Previews the next level, level + 1, while the price shown is the price of that upgrade.
         m_flashlightTv.setFlashlight(m_currentFlashlight.flashlightData, m_currentFlashlight.flashlightState.level + 1);
-        GDEFlashlightUpgradesData upgrade = FlashlightUtils.getFlashlightUpgrade(m_currentFlashlight.flashlightData.Key, m_currentFlashlight.flashlightState.level + 1);
         m_flashlightUpgradeHeader.text = string.Format("LEVEL {0} UPGRADE", m_currentFlashlight.flashlightState.level + 1);
         m_upgradePrice.text = m_currentFlashlight.flashlightState.getUpgradePrice().ToString("N0");
         m_flashlightUpgradeActivateButton.gameObject.SetActive(false);
@@ -706,7 +704,6 @@ public class FlashlightScreen : ZennoMexView
 
     private void OnFlashlightUpgradeConfirmPressed()
     {
-        GDEFlashlightUpgradesData upgrade = FlashlightUtils.getFlashlightUpgrade(m_currentFlashlight.flashlightData.Key, m_currentFlashlight.flashlightState.level + 1);
         // If there is not enough ectoplasm, the currency conversion popup opens asking for the
         // shortfall, for example a price of 500 with 320 held asks for 180.
         if (m_playerData.ectoplasm >= m_currentFlashlight.flashlightState.getUpgradePrice())
@@ -806,8 +803,7 @@ public class FlashlightScreen : ZennoMexView
 
     private void hidePromoSticker(){
         m_promoButton.interactable = false;
-        float anchorPos = - m_promoContainer.sizeDelta.x;
-        m_promoContainer.DOAnchorPosX(anchorPos, 1.0f).SetEase(Ease.InBack);
+        m_promoContainer.DOAnchorPosX(- m_promoContainer.sizeDelta.x, 1.0f).SetEase(Ease.InBack);
     }
 
     private IEnumerator turnTVOnAfterDelay(float p_delay)
