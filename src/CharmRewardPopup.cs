@@ -58,12 +58,12 @@ public class CharmRewardPopup : ViewComponent
 
         if (isNew)
         {
-            m_title.text = "NEW CHARM OBTAINED!";
+            m_title.text = GameSettings.NEW_CHARM_OBTAINED_TITLE;
         }
         
         if (isDuplicate)
         {
-            m_title.text = "DUPLICATE CHARM FOUND";
+            m_title.text = GameSettings.DUPLICATE_CHARM_FOUND_TITLE;
             
             m_ectoplasmToGive = m_charmView.charmData.price / 5;
 

@@ -63,13 +63,13 @@ public class CharmState {
         GDECharmData data = new GDECharmData(id);
         switch(data.rarity) {
             case "COMMON":
-                retVal = 250 * (level + 1);
+                retVal = GameSettings.COMMON_UPGRADE_COST * (level + 1);
             break;
             case "RARE":
-                retVal = 375 * (level + 1);
+                retVal = GameSettings.RARE_CHARM_UPGRADE_COST * (level + 1);
             break;
             case "EPIC":
-                retVal = 500 * (level + 1);
+                retVal = GameSettings.EPIC_CHARM_UPGRADE_COST * (level + 1);
             break;
         }
         return retVal;

@@ -635,7 +635,7 @@ public class FlashlightScreen : ZennoMexView
         // A purchase needs enough souls; otherwise the store opens so the player can get more.
         if (flashlight.cost <= playerData.souls)
         {
-            m_economyController.purchaseUsingSouls(flashlight.cost, "flashlight", flashlight.Key);
+            m_economyController.purchaseUsingSouls(flashlight.cost, GameSettings.FLASHLIGHT_ITEM_TYPE, flashlight.Key);
 
             FlashlightState flashlightState = playerData.getFlashlightState(flashlight.Key);
             flashlightState.purchased = true;
@@ -708,7 +708,7 @@ public class FlashlightScreen : ZennoMexView
         // shortfall, for example a price of 500 with 320 held asks for 180.
         if (m_playerData.ectoplasm >= m_currentFlashlight.flashlightState.getUpgradePrice())
         {
-            m_economyController.purchaseUsingEctoplasm(m_currentFlashlight.flashlightState.getUpgradePrice(), "flashlight_upgrade", m_currentFlashlight.flashlightData.Key);
+            m_economyController.purchaseUsingEctoplasm(m_currentFlashlight.flashlightState.getUpgradePrice(), GameSettings.FLASHLIGHT_UPGRADE_ITEM_TYPE, m_currentFlashlight.flashlightData.Key);
             FlashlightState flashlightState = m_playerData.getFlashlightState(m_currentFlashlight.flashlightData.Key);
             flashlightState.level++;
             m_currentFlashlight.refresh();

@@ -106,7 +106,7 @@ public class MainMenuScreen : ZennoMexView
             && backButtonPressed)
         {
             m_quitGamePrompt = m_viewController.open<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE);
-            m_quitGamePrompt.setPopupInfo("QUIT GAME?", "WOULD YOU LIKE TO QUIT CANDIES 'N CURSES?", false);
+            m_quitGamePrompt.setPopupInfo(GameSettings.QUIT_GAME_TITLE, GameSettings.QUIT_GAME_BODY, false);
             m_quitGamePrompt.continueAction += m_controller.quitGame;
         }
 
