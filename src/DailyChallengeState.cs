@@ -49,7 +49,7 @@ public DailyChallengeState() {
     /// goes beyond int range.
     /// </summary>
     public int getRerollCost() {
-        return Mathf.FloorToInt(Mathf.Pow(2, rerollTimes) * 1000);
+        return Mathf.FloorToInt(Mathf.Pow(2, rerollTimes) * GameSettings.COST_TO_REROLL);
     }
 
     /// <summary>
@@ -60,14 +60,14 @@ public DailyChallengeState() {
         int reward = 0;
         if(!String.IsNullOrEmpty(ghostId)) {
             if(maxCount <= 1) {
-                reward = 500;
+                reward = GameSettings.CHALLENGE_REWARD_SOULS_DEFEAT_GHOST_BOSS;
             }
             else {
-                reward = 200 + (5 * maxCount);
+                reward = GameSettings.CHALLENGE_REWARD_SOULS_DEFEAT_GHOST + (GameSettings.CHALLENGE_SOUL_MULTIPLIER * maxCount);
             }
         }
         else {
-            reward = 100 + (5 * maxCount);
+            reward = GameSettings.CHALLENGE_REWARD_SOULS_MISC + (GameSettings.CHALLENGE_SOUL_MULTIPLIER * maxCount);
         }
         return reward;
     }
@@ -80,14 +80,14 @@ public DailyChallengeState() {
         int reward = 0;
         if(!String.IsNullOrEmpty(ghostId)) {
             if(maxCount <= 1) {
-                reward = 100;
+                reward = GameSettings.CHALLENGE_REWARD_ECTOPLASM_DEFEAT_GHOST_BOSS;
             }
             else {
-                reward = 50 + (2 * maxCount);
+                reward = GameSettings.CHALLENGE_REWARD_ECTOPLASM_DEFEAT_GHOST + (GameSettings.CHALLENGE_ECTOPLASM_MULTIPLIER * maxCount);
             }
         }
         else {
-            reward = 25 + (2 * maxCount);
+            reward = GameSettings.CHALLENGE_REWARD_ECTOPLASM_MISC + (GameSettings.CHALLENGE_ECTOPLASM_MULTIPLIER * maxCount);
         }
         return reward;
     }
