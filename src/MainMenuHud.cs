@@ -167,12 +167,12 @@ public class MainMenuHud : ZennoMexView
 
         m_healthData = new HealthData
         {
-            maxHealth = (playerData.heartData.hearts + heartsModifier) * 4
+            maxHealth = (playerData.heartData.hearts + heartsModifier) * GameSettings.HEART_HEALTH_VALUE
         };
         // The menu always shows the hearts full.
         m_healthData.currentHealth = m_healthData.maxHealth;
         // Soul hearts show as armor, in the same four-units-per-heart scale.
-        m_healthData.currentArmor = (playerData.heartData.soulHearts + softHeartsModifier) * 4;
+        m_healthData.currentArmor = (playerData.heartData.soulHearts + softHeartsModifier) * GameSettings.HEART_HEALTH_VALUE;
 
         m_heartContainer.updateHealth(m_healthData);
     }
@@ -221,7 +221,7 @@ public class MainMenuHud : ZennoMexView
         initDebugHealthData();
 
         // Adds one empty heart container, and fills it by m_addHeartsAmount quarter units.
-        debugHealthData.maxHealth += 4;
+        debugHealthData.maxHealth += GameSettings.HEART_HEALTH_VALUE;
         debugHealthData.currentHealth += m_addHeartsAmount;
 
         m_heartContainer.updateHealth(debugHealthData);
@@ -284,8 +284,8 @@ public class MainMenuHud : ZennoMexView
 
     public void resetDebugData()
     {
-        debugHealthData.maxHealth = 4;
-        debugHealthData.currentHealth = 4;
+        debugHealthData.maxHealth = GameSettings.HEART_HEALTH_VALUE;
+        debugHealthData.currentHealth = GameSettings.HEART_HEALTH_VALUE;
 
         m_heartContainer.updateHealth(debugHealthData);
     }
@@ -297,8 +297,8 @@ public class MainMenuHud : ZennoMexView
     {
         if (debugHealthData.maxHealth == 0)
         {
-            debugHealthData.maxHealth = 4;
-            debugHealthData.currentHealth = 4;
+            debugHealthData.maxHealth = GameSettings.HEART_HEALTH_VALUE;
+            debugHealthData.currentHealth = GameSettings.HEART_HEALTH_VALUE;
         }
     }
 }
