@@ -139,7 +139,7 @@ public class ExperienceBar : ViewComponent
 			int target = Math.Min(xp + remaining, needed);
 
 			bool filled = false;
-			DOTween.To(() => m_xpSlider.value, x => m_xpSlider.value = x, (float)target, 1f)
+			DOTween.To(() => m_xpSlider.value, x => m_xpSlider.value = x, target, 1f)
 				.SetEase(Ease.Linear)
 				.OnUpdate(()
 					=>

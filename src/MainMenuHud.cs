@@ -260,7 +260,7 @@ public class MainMenuHud : ZennoMexView
         // armor 2 and damage 5, armor drops to 0 and health loses 3.
         if (debugHealthData.currentArmor > 0)
         {
-            debugHealthData.currentArmor -= (int)m_damageAmount;
+            debugHealthData.currentArmor -= m_damageAmount;
 
             if (debugHealthData.currentArmor < 0)
             {
