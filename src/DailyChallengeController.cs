@@ -84,13 +84,13 @@ public class DailyChallengeController : ZennoMexController {
         DailyChallengeState challenge = new DailyChallengeState();
         // Counts feed the pool of third-challenge types; locked flashlights and hidden charms are
         // not offered for purchase.
-        int getUnpurchasedFlashlightCount = playerData.flashlightStates.Count(x => !x.purchased && !x.locked);
-        int getUnpurchasedCharmCount = playerData.charmData.charmStates.Count(x => !x.purchased && !x.hidden);
+        int unpurchasedFlashlightCount = playerData.flashlightStates.Count(x => !x.purchased && !x.locked);
+        int unpurchasedCharmCount = playerData.charmData.charmStates.Count(x => !x.purchased && !x.hidden);
         // Upgradeable means level at most upgrades: levels start at 1 and go to upgrades + 1.
-        int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
-        int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
+        int upgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
+        int upgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
         // Only the types that can be done are drawn.
-        List<int> challengeTypes = getChallengeTypes(getUnpurchasedFlashlightCount, getUnpurchasedCharmCount, getUpgradeableFlashlightCount, getUpgradeableCharmCount);
+        List<int> challengeTypes = getChallengeTypes(unpurchasedFlashlightCount, unpurchasedCharmCount, upgradeableFlashlightCount, upgradeableCharmCount);
         int nextChallenge = challengeTypes[UnityEngine.Random.Range(0, challengeTypes.Count)];
         if(nextChallenge == 0) {
             challenge.candyChallenge = true;
@@ -162,11 +162,11 @@ public class DailyChallengeController : ZennoMexController {
         }
         else {
             DailyChallengeState challenge = new DailyChallengeState();
-            int getUnpurchasedFlashlightCount = playerData.flashlightStates.Count(x => !x.purchased && !x.locked);
-            int getUnpurchasedCharmCount = playerData.charmData.charmStates.Count(x => !x.purchased && !x.hidden);
-            int getUpgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
-            int getUpgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
-            List<int> challengeTypes = getChallengeTypes(getUnpurchasedFlashlightCount, getUnpurchasedCharmCount, getUpgradeableFlashlightCount, getUpgradeableCharmCount);
+            int unpurchasedFlashlightCount = playerData.flashlightStates.Count(x => !x.purchased && !x.locked);
+            int unpurchasedCharmCount = playerData.charmData.charmStates.Count(x => !x.purchased && !x.hidden);
+            int upgradeableFlashlightCount = playerData.flashlightStates.Count(x => (x.purchased && x.level <= x.upgrades));
+            int upgradeableCharmCount = playerData.charmData.charmStates.Count(x => (x.purchased && x.level <= x.upgrades));
+            List<int> challengeTypes = getChallengeTypes(unpurchasedFlashlightCount, unpurchasedCharmCount, upgradeableFlashlightCount, upgradeableCharmCount);
             int nextChallenge = challengeTypes[UnityEngine.Random.Range(0, challengeTypes.Count)];
             if(nextChallenge == 0) {
                 challenge.candyChallenge = true;

@@ -113,8 +113,8 @@ public class HeartPieceContainer : ViewComponent {
         
         seq.Append(scaleMissile(0.5f, 1).SetEase(Ease.OutBack).OnStart(() =>
         {
-            Transform rect2 = p_container.transform.GetChild(p_container.transform.childCount - 1);
-            HeartView lastHeartView = rect2.GetComponent<HeartView>();
+            Transform lastHeart = p_container.transform.GetChild(p_container.transform.childCount - 1);
+            HeartView lastHeartView = lastHeart.GetComponent<HeartView>();
             Vector2 position = lastHeartView.rect.position;
             lastHeartView.rect.DOPunchScale(Vector3.one * 3, 0.5f, vibrato: 4);
             m_missle.position = position;

@@ -30,18 +30,18 @@ public class HeartPieceContainerEffects : ViewComponent
         
         if (heartData.heartSpiritsToBeAdded > 0)
         {
-            int x = 0;
+            int addedHeartSpirits = 0;
             int newTotalHeartSpirits = heartData.heartSpirits + heartData.heartSpiritsToBeAdded;
             if (newTotalHeartSpirits > 3)
             {
-                x = 3 - heartData.heartSpirits;
+                addedHeartSpirits = 3 - heartData.heartSpirits;
             }
             else
             {
-                x = heartData.heartSpiritsToBeAdded;
+                addedHeartSpirits = heartData.heartSpiritsToBeAdded;
             }
                 
-            heartData.heartSpiritsToBeAdded -= x;
+            heartData.heartSpiritsToBeAdded -= addedHeartSpirits;
             
             m_heartSpiritLayout.gameObject.SetActive(true);
             
@@ -63,7 +63,7 @@ public class HeartPieceContainerEffects : ViewComponent
             }
 
             float delay = 0.25f;
-            for (int i = 0; i < x; i++)
+            for (int i = 0; i < addedHeartSpirits; i++)
             {
                 pieces[i].gameObject.SetActive(true);
                 seq.Insert(startDelay + (delay * (i + 1)), pieces[i].moveIntoPlace());
@@ -71,7 +71,7 @@ public class HeartPieceContainerEffects : ViewComponent
 
             startDelay += 1;
 
-            for (int i = 0; i < x; i++)
+            for (int i = 0; i < addedHeartSpirits; i++)
             {
                 pieces[i].gameObject.SetActive(true);
                 seq.Insert(startDelay + (delay * (i + 1)), pieces[i].transformIntoSpirit());    
@@ -79,14 +79,14 @@ public class HeartPieceContainerEffects : ViewComponent
 
             startDelay += 0.5f;
             
-            HeartPieceFragment[] fragments = m_heartPieceContainer.getEmptyFragments(x);
-            for (int i = 0; i < x; i++)
+            HeartPieceFragment[] fragments = m_heartPieceContainer.getEmptyFragments(addedHeartSpirits);
+            for (int i = 0; i < addedHeartSpirits; i++)
             {
                 pieces[i].gameObject.SetActive(true);
                 seq.Insert(startDelay + (delay * (i + 1)), pieces[i].fillHeartFragment(fragments[i]));    
             }
             
-            heartData.heartSpirits += x;
+            heartData.heartSpirits += addedHeartSpirits;
             
             if (heartData.heartSpirits >= 3)
             {

@@ -15,10 +15,10 @@ public class HeartSpiritRewardPopup : ViewComponent
         
         m_heartSpiritTitle.text = string.Format("+{0} HEART SPIRITS", p_increase);
 
-        int maxHeartSpirts = 3;
+        int maxHeartSpirits = 3;
         int totalHeartSpirits = data.heartData.heartSpirits + data.heartData.heartSpiritsToBeAdded;
         
-        if (totalHeartSpirits >= maxHeartSpirts)
+        if (totalHeartSpirits >= maxHeartSpirits)
         {
             m_heartSpiritDescription.text = string.Format(
                 "You've collected <color=white>{0} Heart Spirits</color>! Your heart total will be <color=white>permenently increased!</color>",
@@ -28,7 +28,7 @@ public class HeartSpiritRewardPopup : ViewComponent
         {
             m_heartSpiritDescription.text = string.Format(
                 "You've collected <color=white>{0} of {1} Heart Spirits</color>! Collect <color=white>{2} more</color> to gain an extra heart.",
-                totalHeartSpirits, maxHeartSpirts, maxHeartSpirts - totalHeartSpirits);
+                totalHeartSpirits, maxHeartSpirits, maxHeartSpirits - totalHeartSpirits);
         }
     }
 }

@@ -290,11 +290,11 @@ public class IAPScreen : ZennoMexView
             m_butlerShadowIdle = m_butlerShadow.DOAnchorPosY(m_butlerShadow.anchoredPosition.y + 5, 2).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         });
 
-        Vector2 currentCartSize = m_currentCart.anchoredPosition;
+        Vector2 currentCartTargetPosition = m_currentCart.anchoredPosition;
         // The cart enters from the right, a screen width plus its own width away; transitionOut
         // sends it off to the left.
-        m_currentCart.anchoredPosition = new Vector2(screenSize.x + m_currentCart.sizeDelta.x, currentCartSize.y);
-        m_currentCart.DOAnchorPos(currentCartSize, 1f).SetDelay(0.15f).SetEase(Ease.OutBack);
+        m_currentCart.anchoredPosition = new Vector2(screenSize.x + m_currentCart.sizeDelta.x, currentCartTargetPosition.y);
+        m_currentCart.DOAnchorPos(currentCartTargetPosition, 1f).SetDelay(0.15f).SetEase(Ease.OutBack);
 
         //Speechbox
         var speechBoxTargetSize = m_dialogueBox.sizeDelta;

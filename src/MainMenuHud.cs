@@ -144,7 +144,7 @@ public class MainMenuHud : ZennoMexView
     {
         PlayerData playerData = m_dataController.playerData;
         int heartsModifier = 0;
-        int softHeartsModifier = 0;
+        int soulHeartsModifier = 0;
 
         // Charm bonuses come only from the charms on the current flashlight.
         FlashlightState flashlightState = playerData.getFlashlightState(playerData.currentFlashlight);
@@ -162,7 +162,7 @@ public class MainMenuHud : ZennoMexView
             }
             GameDataEditor.GDECharmUpgradesData charmUpgradeData = CharmUtils.getCharmUpgradeData(charmState.id, charmState.level);
             heartsModifier += charmUpgradeData.heartsModifier;
-            softHeartsModifier += charmUpgradeData.soulHeartModifier;
+            soulHeartsModifier += charmUpgradeData.soulHeartModifier;
         }
 
         m_healthData = new HealthData
@@ -172,7 +172,7 @@ public class MainMenuHud : ZennoMexView
         // The menu always shows the hearts full.
         m_healthData.currentHealth = m_healthData.maxHealth;
         // Soul hearts show as armor, in the same four-units-per-heart scale.
-        m_healthData.currentArmor = (playerData.heartData.soulHearts + softHeartsModifier) * GameSettings.HEART_HEALTH_VALUE;
+        m_healthData.currentArmor = (playerData.heartData.soulHearts + soulHeartsModifier) * GameSettings.HEART_HEALTH_VALUE;
 
         m_heartContainer.updateHealth(m_healthData);
     }
