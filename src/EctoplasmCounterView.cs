@@ -99,10 +99,10 @@ public class EctoplasmCounterView : ViewComponent {
       // One particle per 5 ectoplasm, clamped to 1..5: an amount of 3 spawns 1, 12 spawns 2, 40
       // spawns 5.
       int prefabsToSpawn = Mathf.FloorToInt(Mathf.Clamp(p_amount / 5f, 1f, 5f));
-      StartCoroutine(animateRewardFlow2(prefabsToSpawn, p_startRect.position));
+      StartCoroutine(animateRewardFlow(prefabsToSpawn, p_startRect.position));
    }
 
-   private IEnumerator animateRewardFlow2(int p_prefabsToSpawn, Vector2 p_startPoint) {
+   private IEnumerator animateRewardFlow(int p_prefabsToSpawn, Vector2 p_startPoint) {
 
       float maxDistance = 1f;
       float randSeconds = 0f;
