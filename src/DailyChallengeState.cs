@@ -104,38 +104,38 @@ public DailyChallengeState() {
         string description = "???";
         if(!String.IsNullOrEmpty(ghostId)) {
              if(!String.IsNullOrEmpty(flashlightRequirement)) {
-                description = String.Format("Defeat {0} {1} using the {2}.", maxCount <= 1 ? "the" : maxCount.ToString(), getGhostName(), getFlashlightName());
+                description = String.Format(GameSettings.CHALLENGE_DESCRIPTION_DEFEAT_GHOST_WITH_FLASHLIGHT, maxCount <= 1 ? "the" : maxCount.ToString(), getGhostName(), getFlashlightName());
             }
             else if(!String.IsNullOrEmpty(charmRequirement)) {
-                description = String.Format("Defeat {0} {1} with the {2} equipped.", maxCount <= 1 ? "the" : maxCount.ToString(), getGhostName(), getCharmName());
+                description = String.Format(GameSettings.CHALLENGE_DESCRIPTION_DEFEAT_GHOST_WITH_CHARM, maxCount <= 1 ? "the" : maxCount.ToString(), getGhostName(), getCharmName());
             }
              else {
-                description = String.Format("Defeat {0} {1}.", maxCount <= 1 ? "the" : maxCount.ToString(), getGhostName());
+                description = String.Format(GameSettings.CHALLENGE_DESCRIPTION_DEFEAT_GHOST, maxCount <= 1 ? "the" : maxCount.ToString(), getGhostName());
             }
         }
         else if(candyChallenge) {
-            description = String.Format("Eat {0} candies.", maxCount);
+            description = String.Format(GameSettings.CHALLENGE_DESCRIPTION_EAT_CANDIES, maxCount);
         }
         else if(curseChallenge) {
-            description = String.Format("Eat {0} curses.", maxCount);
+            description = String.Format(GameSettings.CHALLENGE_DESCRIPTION_EAT_CURSES, maxCount);
         }
         else if(purchaseFlashlightChallenge) {
-            description = "Purchase any flashlight.";
+            description = GameSettings.CHALLENGE_DESCRIPTION_PURCHASE_FLASHLIGHT;
         }
         else if(purchaseCharmChallenge) {
-            description = "Purchase any charm.";
+            description = GameSettings.CHALLENGE_DESCRIPTION_PURCHASE_CHARM;
         }
         else if(upgradeFlashlightChallenge) {
-            description = "Upgrade any flashlight.";
+            description = GameSettings.CHALLENGE_DESCRIPTION_UPGRADE_FLASHLIGHT;
         }
         else if(upgradeCharmChallenge) {
-            description = "Upgrade any charm.";
+            description = GameSettings.CHALLENGE_DESCRIPTION_UPGRADE_CHARM;
         }
         else if(purchaseAnyChallenge) {
-            description = "Purchase a flashlight or a charm.";
+            description = GameSettings.CHALLENGE_DESCRIPTION_PURCHASE_ANYTHING;
         }
         else if(upgradeAnyChallenge) {
-            description = "Upgrade a flashlight or a charm.";
+            description = GameSettings.CHALLENGE_DESCRIPTION_UPGRADE_ANYTHING;
         }
         return description;
     }
