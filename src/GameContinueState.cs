@@ -162,7 +162,7 @@ public class GameContinueState : ZennoMexState
 		m_continueScreen.doubleSouls += OnDoubleSoulsButton;
 		m_continueScreen.moreGames += OnMoreGamesButton;
         m_continueScreen.leaderboard += OnLeaderBoardButton;
-        m_continueScreen.achievements += OnAchivementsButton;
+        m_continueScreen.achievements += OnAchievementsButton;
 		m_continueScreen.exit += OnExitButton;
 		m_continueScreen.share += OnShareButton;
 	}
@@ -178,7 +178,7 @@ public class GameContinueState : ZennoMexState
 		m_continueScreen.doubleSouls -= OnDoubleSoulsButton;
 		m_continueScreen.moreGames -= OnMoreGamesButton;
         m_continueScreen.leaderboard -= OnLeaderBoardButton;
-        m_continueScreen.achievements -= OnAchivementsButton;
+        m_continueScreen.achievements -= OnAchievementsButton;
 		m_continueScreen.exit -= OnExitButton;
 		m_continueScreen.share -= OnShareButton;
 	}
@@ -294,7 +294,7 @@ public class GameContinueState : ZennoMexState
 		EasyMobile.GameServices.ShowLeaderboardUI();
 	}
 
-	public void OnAchivementsButton()
+	public void OnAchievementsButton()
 	{
 		EasyMobile.GameServices.ShowAchievementsUI();
 	}
