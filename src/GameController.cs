@@ -213,7 +213,7 @@ public class GameController : ZennoMexController {
 		m_gameState.heartDrainMultiplier *= charmUpgradeData.heartDrainMultiplier;
 		m_gameState.fireDamageMultiplier *= charmUpgradeData.fireDamageMultiplier;
 		m_gameState.poisonDamageMultiplier *= charmUpgradeData.poisonDamageMultiplier;
-		m_gameState.physicalDamageMultipler *= charmUpgradeData.physicalDamageMultiplier;
+		m_gameState.physicalDamageMultiplier *= charmUpgradeData.physicalDamageMultiplier;
 		m_gameState.projectileDamageMultiplier *= charmUpgradeData.projectileDamageMultiplier;
 		m_gameState.poisonBody = m_gameState.poisonBody || charmUpgradeData.poisonBody;
 		m_gameState.candiesPercent *= charmUpgradeData.candiesPercent;
@@ -278,7 +278,7 @@ public class GameController : ZennoMexController {
 		m_gameState.chainDrainMultiplier *= treasureData.chainDrainMultiplier;
 		m_gameState.heartFillMultiplier *= treasureData.heartFillMultiplier;
 		m_gameState.heartDrainMultiplier *= treasureData.heartDrainMultiplier;
-		m_gameState.physicalDamageMultipler *= treasureData.physicalDamageMultiplier;
+		m_gameState.physicalDamageMultiplier *= treasureData.physicalDamageMultiplier;
 		m_gameState.fireDamageMultiplier *= treasureData.fireDamageMultiplier;
 		m_gameState.poisonDamageMultiplier *= treasureData.poisonDamageMultiplier;
 		m_gameState.poisonBody = m_gameState.poisonBody || treasureData.poisonBody;

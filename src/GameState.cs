@@ -73,7 +73,7 @@ public class GameState
     #region Weapon multipliers
 
     public float invincibilityTimeMultiplier;
-    public float physicalDamageMultipler;
+    public float physicalDamageMultiplier;
     public float fireDamageMultiplier;
     public float poisonDamageMultiplier;
     public float projectileDamageMultiplier;
@@ -153,7 +153,7 @@ public class GameState
         reviveOnDeath = false;
 
         invincibilityTimeMultiplier = 1.0f;
-        physicalDamageMultipler = 1.0f;
+        physicalDamageMultiplier = 1.0f;
         fireDamageMultiplier = 1.0f;
         poisonDamageMultiplier = 1.0f;
         projectileDamageMultiplier = 1.0f;

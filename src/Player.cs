@@ -1074,7 +1074,7 @@ public class Player : Entity
 		// health
 		m_health.damageMultipliers[DamageType.FIRE] = m_gameState.fireDamageMultiplier;
 		m_health.damageMultipliers[DamageType.POISON] = m_gameState.poisonDamageMultiplier;
-		m_health.damageMultipliers[DamageType.PHYSICAL] = m_gameState.physicalDamageMultipler;
+		m_health.damageMultipliers[DamageType.PHYSICAL] = m_gameState.physicalDamageMultiplier;
 		m_health.damageMultipliers[DamageType.PROJECTILE] = m_gameState.projectileDamageMultiplier;
 
 		// heart meter

@@ -346,7 +346,7 @@ public class RunTests
 			(() => run.chainDrainMultiplier, t => t.chainDrainMultiplier),
 			(() => run.heartFillMultiplier, t => t.heartFillMultiplier),
 			(() => run.heartDrainMultiplier, t => t.heartDrainMultiplier),
-			(() => run.physicalDamageMultipler, t => t.physicalDamageMultiplier),
+			(() => run.physicalDamageMultiplier, t => t.physicalDamageMultiplier),
 			(() => run.fireDamageMultiplier, t => t.fireDamageMultiplier),
 			(() => run.poisonDamageMultiplier, t => t.poisonDamageMultiplier),
 			(() => run.heartDropMultiplier, t => t.heartDropMultiplier),
@@ -361,6 +361,6 @@ public class RunTests
 				Assert.Equal(before[i] * pairs[i].Item2(treasure), pairs[i].Item1(), 4);
 			}
 		}
-		Assert.Equal(run.physicalDamageMultipler, game.player.health.damageMultipliers[DamageType.PHYSICAL]);
+		Assert.Equal(run.physicalDamageMultiplier, game.player.health.damageMultipliers[DamageType.PHYSICAL]);
 	}
 }
