@@ -321,19 +321,19 @@ public class EffectsController : ZennoMexController
 	/// <summary>
 	/// Stop the gameplay, for a bit and shake the screen.
 	/// </summary>
-	public void HitStopWithScreenShake(float m_stopDuration, float m_shakeForce)
+	public void HitStopWithScreenShake(float p_stopDuration, float p_shakeForce)
 	{
-		StartCoroutine (DoHitStopWithScreenShake(m_stopDuration, m_shakeForce));
+		StartCoroutine (DoHitStopWithScreenShake(p_stopDuration, p_shakeForce));
 	}
 	
-	private IEnumerator DoHitStopWithScreenShake(float m_stopDuration, float m_shakeForce)
+	private IEnumerator DoHitStopWithScreenShake(float p_stopDuration, float p_shakeForce)
 	{
 		// Time is frozen through GameTime only; WaitForSeconds still counts scaled Unity time, so
 		// this pause ends even while GameTime stands at 0.
 		GameTime.timeScale = 0.0f;
-		yield return new WaitForSeconds (m_stopDuration);
+		yield return new WaitForSeconds (p_stopDuration);
 		// Restores 1 regardless of the scale before the stop, so any earlier slow motion is lost.
 		GameTime.timeScale = 1.0f;
-		ScreenShake (m_shakeForce);
+		ScreenShake (p_shakeForce);
 	}
 }

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class GameCompleteState : ZennoMexState
 {
-	GameCompleteScreen m_continueScreen;
+	GameCompleteScreen m_completeScreen;
 
 	public GameCompleteState()
 	{
@@ -17,7 +17,7 @@ public class GameCompleteState : ZennoMexState
 
 	public override void enter()
 	{
-		m_continueScreen = m_viewController.open<GameCompleteScreen>(ViewDefinition.GAME_COMPLETE);
+		m_completeScreen = m_viewController.open<GameCompleteScreen>(ViewDefinition.GAME_COMPLETE);
 		addListeners();
 	}
 
@@ -29,16 +29,16 @@ public class GameCompleteState : ZennoMexState
 
 	void addListeners()
 	{
-		m_continueScreen.doubleSouls += OnDoubleSoulsButton;
-		m_continueScreen.exit += OnExitButton;
-		m_continueScreen.share += OnShareButton;
+		m_completeScreen.doubleSouls += OnDoubleSoulsButton;
+		m_completeScreen.exit += OnExitButton;
+		m_completeScreen.share += OnShareButton;
 	}
 
 	void removeListeners()
 	{ 
-		m_continueScreen.doubleSouls -= OnDoubleSoulsButton;
-		m_continueScreen.exit -= OnExitButton;
-		m_continueScreen.share -= OnShareButton;
+		m_completeScreen.doubleSouls -= OnDoubleSoulsButton;
+		m_completeScreen.exit -= OnExitButton;
+		m_completeScreen.share -= OnShareButton;
 	}
 	public void OnShareButton()
 	{
@@ -70,9 +70,9 @@ public class GameCompleteState : ZennoMexState
 		EasyMobile.Advertising.RewardedAdSkipped -= doubleSoulsFailure;
 
 		//play effect
-		m_continueScreen.m_doubleSoulsButton.gameObject.SetActive(false);
-		m_continueScreen.soulsDoubled = true;
-		m_continueScreen.m_doubleSoulsPopup.close();
+		m_completeScreen.m_doubleSoulsButton.gameObject.SetActive(false);
+		m_completeScreen.soulsDoubled = true;
+		m_completeScreen.m_doubleSoulsPopup.close();
 
 		//inform data
 		m_dataController.playerData.totalDoubleSoulsAdsWatched ++;
@@ -82,7 +82,7 @@ public class GameCompleteState : ZennoMexState
 	void doubleSoulsFailure(EasyMobile.RewardedAdNetwork p_rewardedAdNetwork, EasyMobile.AdLocation p_adLocation)
 	{
 		//close pop up
-		m_continueScreen.m_doubleSoulsPopup.close();
+		m_completeScreen.m_doubleSoulsPopup.close();
 		//update delegates
 		EasyMobile.Advertising.RewardedAdCompleted -= doubleSoulsSuccess;
 		EasyMobile.Advertising.RewardedAdSkipped -= doubleSoulsFailure;
@@ -104,7 +104,7 @@ public class GameCompleteState : ZennoMexState
 
 	IEnumerator createShareImage()
 	{
-		m_continueScreen.showOverlay("CREATING SHARE IMAGE...");
+		m_completeScreen.showOverlay("CREATING SHARE IMAGE...");
 
         //get room
         int room = 0;
@@ -150,17 +150,17 @@ public class GameCompleteState : ZennoMexState
 		// read it.
 		UnityEngine.Object.Destroy(shareImage);
 		m_shareController.m_shareTexture = null;
-		m_continueScreen.hideOverlay();
+		m_completeScreen.hideOverlay();
 	}
 
 	IEnumerator transitionToFlashlightScreen()
 	{
 		//close 
-		m_continueScreen.m_circleMask.SetActive(false);
-		m_continueScreen.m_lightMask.SetActive(false);
+		m_completeScreen.m_circleMask.SetActive(false);
+		m_completeScreen.m_lightMask.SetActive(false);
 		//start transition
 		m_transitionController.setCanvasOrder(1000);
-		m_transitionController.animateCloseOnUIElement(Utils.getRect(m_continueScreen.m_exitButton).position, 0.5f);
+		m_transitionController.animateCloseOnUIElement(Utils.getRect(m_completeScreen.m_exitButton).position, 0.5f);
 
 		//wait
 		yield return new WaitForSeconds(0.5f);

@@ -43,7 +43,7 @@ public class GameOverState : ZennoMexState
 		
 		if(!m_showingInterstitialAd)
 		{
-			openGameScreen();
+			openGameOverScreen();
 		}
 	}
 	
@@ -56,10 +56,10 @@ public class GameOverState : ZennoMexState
 	private void InterstitialAdCompleteHandler(InterstitialAdNetwork p_network, AdLocation p_location)
 	{
 		m_showingInterstitialAd = false;
-		openGameScreen();
+		openGameOverScreen();
 	}
 	
-	private void openGameScreen()
+	private void openGameOverScreen()
 	{
 		// Prevents opening the screen twice if the ad-complete event arrives after the screen is
 		// already open.

@@ -267,8 +267,8 @@ public class PauseScreen : ZennoMexView
         GameDataEditor.GDETreasureData data = new GameDataEditor.GDETreasureData(p_display.Key);
         m_infoLabel.text = data.description;
 
-        RectTransform treasurerRect = p_display.transform as RectTransform;
-        Vector2 end = treasurerRect.anchoredPosition;
+        RectTransform treasureRect = p_display.transform as RectTransform;
+        Vector2 end = treasureRect.anchoredPosition;
         m_treasureSelectBracket.anchoredPosition = end;
     }
 
