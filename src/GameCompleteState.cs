@@ -93,8 +93,8 @@ public class GameCompleteState : ZennoMexState
 		GameState state = m_gameController.gameState;
 
         // Currency is only paid out here on exit, so leaving the run any other way gives nothing.
-        m_economyController.giveSoulCurrency(state.totalSoulsCollected, "gameplay");
-        m_economyController.giveEctoplasmCurrency(state.totalEctoplasmCollected, "gameplay");
+        m_economyController.giveSoulCurrency(state.totalSoulsCollected, GameSettings.GAMEPLAY_ITEM_TYPE);
+        m_economyController.giveEctoplasmCurrency(state.totalEctoplasmCollected, GameSettings.GAMEPLAY_ITEM_TYPE);
 
 		m_dataController.playerData.totalRunsCompleted++;
 		m_dataController.save();
@@ -104,7 +104,7 @@ public class GameCompleteState : ZennoMexState
 
 	IEnumerator createShareImage()
 	{
-		m_completeScreen.showOverlay("CREATING SHARE IMAGE...");
+		m_completeScreen.showOverlay(GameSettings.CREATING_SHARE_IMAGE);
 
         //get room
         int room = 0;

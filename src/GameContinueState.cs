@@ -307,7 +307,7 @@ public class GameContinueState : ZennoMexState
 
 	IEnumerator createShareImage()
 	{
-		m_continueScreen.showOverlay("CREATING SHARE IMAGE...");
+		m_continueScreen.showOverlay(GameSettings.CREATING_SHARE_IMAGE);
 
 		//get room
         int room = 0;
@@ -360,8 +360,8 @@ public class GameContinueState : ZennoMexState
 	{
 		GameState state = m_gameController.gameState;
         
-        m_economyController.giveSoulCurrency(state.totalSoulsCollected, "gameplay");
-        m_economyController.giveEctoplasmCurrency(state.totalEctoplasmCollected, "gameplay");
+        m_economyController.giveSoulCurrency(state.totalSoulsCollected, GameSettings.GAMEPLAY_ITEM_TYPE);
+        m_economyController.giveEctoplasmCurrency(state.totalEctoplasmCollected, GameSettings.GAMEPLAY_ITEM_TYPE);
 
 		m_dataController.playerData.totalRunsCompleted++;
 		m_dataController.save();

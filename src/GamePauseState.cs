@@ -69,8 +69,8 @@ public class GamePauseState : ZennoMexState
 	{
 		// Souls and ectoplasm from the run are paid out before the game scene is unloaded, since
 		// leaving ends the run.
-		m_economyController.giveSoulCurrency(m_gameController.gameState.totalSoulsCollected, "gameplay");
-		m_economyController.giveEctoplasmCurrency(m_gameController.gameState.totalEctoplasmCollected, "gameplay");
+		m_economyController.giveSoulCurrency(m_gameController.gameState.totalSoulsCollected, GameSettings.GAMEPLAY_ITEM_TYPE);
+		m_economyController.giveEctoplasmCurrency(m_gameController.gameState.totalEctoplasmCollected, GameSettings.GAMEPLAY_ITEM_TYPE);
 		
 		m_transitionController.animateClose(Vector2.zero, 0.5f, 0f);
 		yield return new WaitForSeconds(0.5f);

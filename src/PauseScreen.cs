@@ -106,7 +106,7 @@ public class PauseScreen : ZennoMexView
         initCharmDisplay();
 
         // The rich-text color tag is left open and runs to the end of the text.
-        m_infoLabel.text = "<color=#8dcbe7>Select an icon to view details.";
+        m_infoLabel.text = GameSettings.PAUSE_MENU_HELP;
 
         transitionIn();
     }
@@ -344,8 +344,8 @@ public class PauseScreen : ZennoMexView
         // The popup keeps its handlers between opens, so this one is attached once.
         GenericPopupChoice popup = m_viewController.open<GenericPopupChoice>(ViewDefinition.GENERIC_POPUP_CHOICE);
         popup.setPopupInfo(
-            "EXIT TO MAIN MENU",
-            string.Format("GO BACK TO THE MAIN MENU?\nYOU'LL EARN <color=#8dcbe7>{0} SOULS</color> AND <color=#99ffa6>{1} ECTOPLASM</color> BUT NO XP.",
+            GameSettings.EXIT_TO_MAIN_MENU_TITLE,
+            string.Format(GameSettings.EXIT_TO_MAIN_MENU_BODY,
                 m_gameController.gameState.totalSoulsCollected,
                 m_gameController.gameState.totalEctoplasmCollected
                 ),
