@@ -244,9 +244,9 @@ public class GameController : ZennoMexController {
 
 		GDETreasureData treasureData = new GDETreasureData(p_treasureId);
 
-		m_player.health.maxHealth += treasureData.heartsModifier * 4;
-		m_player.health.currentHealth += treasureData.heartsModifier * 4;
-		m_player.health.currentArmor += treasureData.soulHeartModifier * 4;
+		m_player.health.maxHealth += treasureData.heartsModifier * GameSettings.HEART_HEALTH_VALUE;
+		m_player.health.currentHealth += treasureData.heartsModifier * GameSettings.HEART_HEALTH_VALUE;
+		m_player.health.currentArmor += treasureData.soulHeartModifier * GameSettings.HEART_HEALTH_VALUE;
 		if (treasureData.healAll) {
 			m_player.health.currentHealth = m_player.health.maxHealth;
 		}
@@ -262,7 +262,7 @@ public class GameController : ZennoMexController {
 		if (m_player.health.currentHealth <= 0 && m_player.health.currentArmor <= 0) {
 			m_player.health.currentHealth = 1;
 			if (m_player.health.maxHealth <= 0) {
-				m_player.health.maxHealth = 4;
+				m_player.health.maxHealth = GameSettings.HEART_HEALTH_VALUE;
 			}
 		}
 

@@ -93,7 +93,7 @@ public class GameExitRoomState : ZennoMexState
 			if (m_gameController.gameState.totalSoulsCollected >= m_gameController.gameState.soulRemovalAfterRoom)
 			{
 				m_gameController.gameState.totalSoulsCollected -= m_gameController.gameState.soulRemovalAfterRoom;
-				m_player.health.currentArmor += m_gameController.gameState.soulGainFromEating*4;
+				m_player.health.currentArmor += m_gameController.gameState.soulGainFromEating*GameSettings.HEART_HEALTH_VALUE;
 				m_player.updateHealthAnimated();
 			}
 			else
