@@ -211,8 +211,7 @@ public class GameTreasureThinkState : ZennoMexState
 			});
 		 
 		
-		float animationLength = m_player.animator.GetCurrentAnimationLength();
-		yield return new WaitForSeconds(animationLength);
+		yield return new WaitForSeconds(m_player.animator.GetCurrentAnimationLength());
         
 		m_dailyChallengeController.OnTreasureEaten(treasureData);
 		m_achievementsController.OnTreasureEaten(treasureData);

@@ -268,8 +268,7 @@ public class PauseScreen : ZennoMexView
         m_infoLabel.text = data.description;
 
         RectTransform treasureRect = p_display.transform as RectTransform;
-        Vector2 end = treasureRect.anchoredPosition;
-        m_treasureSelectBracket.anchoredPosition = end;
+        m_treasureSelectBracket.anchoredPosition = treasureRect.anchoredPosition;
     }
 
     void OnCharmSelected(CharmView p_charmView)
@@ -281,8 +280,7 @@ public class PauseScreen : ZennoMexView
 
         m_infoLabel.text = CharmUtils.ToDescription(p_charmView.charmData, p_charmView.charmState);
 
-        Vector2 end = p_charmView.rect.anchoredPosition;
-        m_charmSelectBracket.anchoredPosition = end;
+        m_charmSelectBracket.anchoredPosition = p_charmView.rect.anchoredPosition;
     }
 
     /// <summary>
@@ -299,8 +297,7 @@ public class PauseScreen : ZennoMexView
         GameDataEditor.GDEFlashlightUpgradesData flashlightUpgrade = FlashlightUtils.getFlashlightUpgrade(m_currentFlashlightState.id, m_currentFlashlightState.level);
         m_infoLabel.text = flashlightUpgrade.description;
 
-        Vector2 end = m_flashlightButton.getRect().anchoredPosition;
-        m_charmSelectBracket.anchoredPosition = end;
+        m_charmSelectBracket.anchoredPosition = m_flashlightButton.getRect().anchoredPosition;
     }
 
     void addListeners()
