@@ -28,8 +28,8 @@ public static class GameSettings
 
     public const int ENEMIES_DEFEATED_SPAWN_HEART_COUNT = 40;
     /// <summary>
-    /// PlayerCharmData.getRandomCharm compares a roll of 0 to 99 against this with &lt;=. So 80
-    /// gives COMMON for 81 of 100 rolls and RARE for the other 19.
+    /// PlayerCharmData.getRandomCharm compares a roll of 0 to 99 against this with &lt;. So 80
+    /// gives COMMON for 80 of 100 rolls and RARE for the other 20.
     /// </summary>
     public const int PERCENT_CHANCE_DROP_FLAME = 80;
     public const int MAX_HEARTS_TO_DISPLAY = 10;
