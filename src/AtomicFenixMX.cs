@@ -39,7 +39,7 @@ public class AtomicFenixMX : RegularFlashlight {
 		if(randomPercentage < m_dropFlameChance){
 			FlambeauFlame flame = m_gameController.currentRoom.spawnProjectile<FlambeauFlame>(m_mollisFire.gameObject, true);
 			flame.position = p_hitBox.entity.spriteRenderer.transform.position;
-			flame.shoot(0.5f, Vector2.down, m_player.facingDireciton);
+			flame.shoot(0.5f, Vector2.down, m_player.facingDirection);
 		}
 	}
 }

@@ -125,7 +125,7 @@ public class BusterBlade9001 : FlashlightEntity {
 	public void slash(string p_swordAnimation, string p_slashAnimation, Vector2 p_direction){
 		m_slashing = true;
 		AudioController.Play("BusterBlade");
-		m_currentScaleX = m_player ? m_player.facingDireciton : 1;
+		m_currentScaleX = m_player ? m_player.facingDirection : 1;
 		m_currentSlashDirection = p_direction;
 		m_currentSlashAnimation = p_slashAnimation;
 

@@ -20,7 +20,7 @@ public class FireflyFamiliar : Familiar
 	public Vector2 getPositionNextToMolli()
 	{
 		Player player = m_gameController.player;
-		return player.position + new Vector2(OFFSET_X * player.facingDireciton, OFFSET_Y);
+		return player.position + new Vector2(OFFSET_X * player.facingDirection, OFFSET_Y);
 	}
 
 	public override void update(float p_deltaTime)

@@ -93,7 +93,7 @@ public class GameEnterRoomState : ZennoMexState
         m_darkOverlayController.setupOverlay();
 
         //player prepare
-        player.facingDireciton = 1;
+        player.facingDirection = 1;
 
         player.cancelInvincibility();
         player.setToForeground();

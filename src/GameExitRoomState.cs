@@ -77,7 +77,7 @@ public class GameExitRoomState : ZennoMexState
 		if(m_gameController.gameState.soulRemovalAfterRoom > 0 && !treasureRoom)
 		{
             m_soulForEating = Object.Instantiate(m_player.m_bigSoulPrefab.transform);
-			Vector2 startPoint = new Vector2(m_player.position.x + (m_player.facingDireciton * 0.5f), m_player.position.y + 0.5f);
+			Vector2 startPoint = new Vector2(m_player.position.x + (m_player.facingDirection * 0.5f), m_player.position.y + 0.5f);
             m_soulForEating.position = startPoint;
             m_soulForEating.GetComponent<SpriteAnimation>().Play("idle");
             m_player.setToForeground();

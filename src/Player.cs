@@ -123,7 +123,7 @@ public class Player : Entity
 	/// Setting the direction updates input and both ground movements so they agree on the new
 	/// facing.
 	/// </summary>
-	public int facingDireciton
+	public int facingDirection
 	{
 		get { return m_character.LastFacedDirection; }
 		set
@@ -1218,8 +1218,8 @@ public class Player : Entity
 		FlambeauFlame flambeauFlame = m_gameController.currentRoom.spawnProjectile<FlambeauFlame>(m_molliFlamePrefab.gameObject, true);
 		// The flame spawns half a unit behind the facing direction and half a unit up, and is shot
 		// backwards.
-		flambeauFlame.position = new Vector2(position.x - facingDireciton * 0.5f, position.y + 0.5f);
-		flambeauFlame.shoot(0.5f, Vector2.down, -facingDireciton);
+		flambeauFlame.position = new Vector2(position.x - facingDirection * 0.5f, position.y + 0.5f);
+		flambeauFlame.shoot(0.5f, Vector2.down, -facingDirection);
 	}
 
 	/// <summary>
@@ -1234,7 +1234,7 @@ public class Player : Entity
 		}
 
 		m_goober = m_gameController.currentRoom.spawnEntity<Goober>(m_gooberPrefab, false);
-		m_goober.position = new Vector2(position.x - 0.5f * facingDireciton, m_gameController.currentRoom.getFloorYPos(getFloor()));
+		m_goober.position = new Vector2(position.x - 0.5f * facingDirection, m_gameController.currentRoom.getFloorYPos(getFloor()));
 		m_goober.spawn();
 		m_familiars.Add(m_goober);
 	}

@@ -161,12 +161,12 @@ public class PulverizerFlashlight : RegularFlashlight
   {
     Grenade grenade = m_gameController.currentRoom.spawnProjectile<Grenade> (m_molliGrenade.gameObject);
     grenade.position = m_grenadeSpawnPoint.position;
-    grenade.scaleX = m_player.facingDireciton;
+    grenade.scaleX = m_player.facingDirection;
     grenade.m_pillarDuration = m_pillarDuration;
 
     float offset = 0.25f;
     // Throw leans forward and up: facing right gives (0.75, 1.25), facing left (-0.75, 1.25).
-    Vector2 force = new Vector2 (m_player.facingDireciton * (1f - offset), 1f + offset);
+    Vector2 force = new Vector2 (m_player.facingDirection * (1f - offset), 1f + offset);
 
     grenade.shootBody (FIREBALL_SPEED, force);
   }

@@ -81,6 +81,6 @@ public class Reaper : Familiar
 	{
 		Player player = m_gameController.player;
 		Room room = m_gameController.currentRoom;
-		return new Vector2(player.position.x - FOLLOW_OFFSET_X * player.facingDireciton, room.getFloorYPos(player.getFloor()));
+		return new Vector2(player.position.x - FOLLOW_OFFSET_X * player.facingDirection, room.getFloorYPos(player.getFloor()));
 	}
 }

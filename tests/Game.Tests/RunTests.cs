@@ -87,12 +87,12 @@ public class RunTests
 		app.leaveRoom();
 		GameController game = app.get<GameController>();
 		List<TreasurePedastal> pedastals = ((TreasureRoom)game.currentRoom).m_pedastals;
-		game.player.facingDireciton = -1;
+		game.player.facingDirection = -1;
 		game.player.position = pedastals[1].position + Vector2.right * 0.3f;
 		TestRun.runUntil(() => game.currentPedastal == pedastals[1]);
 
 		app.get<ViewController>().getView<GameHud>(ViewDefinition.GAME_HUD).treasureDescriptionView.m_takeButton.onClick.Invoke();
-		game.player.facingDireciton = 1;
+		game.player.facingDirection = 1;
 		TestRun.runUntil(() => app.state() == StateDefinition.GAME_UPDATE);
 
 		Assert.Equal(GDEItemKeys.Room_HellRoom, game.gameState.currentRoom);
@@ -248,12 +248,12 @@ public class RunTests
 		for (int i = 0; i < 2; i++)
 		{
 			// A swipe turns the hero the other way before each throw; the pool hands the same grenade out again.
-			Input.press(player.facingDireciton > 0 ? KeyCode.LeftArrow : KeyCode.RightArrow);
+			Input.press(player.facingDirection > 0 ? KeyCode.LeftArrow : KeyCode.RightArrow);
 			Grenade grenade = null;
 			TestRun.runUntil(() => Object.FindObjectsOfType<Grenade>().Length == 0, 10f);
 			TestRun.runUntil(() => (grenade = Object.FindObjectsOfType<Grenade>().FirstOrDefault()) != null, 10f);
 			velocities[i] = MenuScene.part<Vector2>(grenade, "m_velocity");
-			facing[i] = player.facingDireciton;
+			facing[i] = player.facingDirection;
 		}
 
 		Assert.Equal(-facing[0], facing[1]);

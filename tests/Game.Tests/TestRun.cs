@@ -83,8 +83,8 @@ public static class TestRun
 	public static void hit(this ApplicationController p_app, Entity p_target)
 	{
 		Player player = p_app.get<GameController>().player;
-		p_target.position = player.position + new Vector2(player.facingDireciton, 0.5f);
-		Input.press(player.facingDireciton > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow);
+		p_target.position = player.position + new Vector2(player.facingDirection, 0.5f);
+		Input.press(player.facingDirection > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow);
 		Engine.run(0.05f);
 		p_target.position = player.position + Vector2.up * 5f;
 		Engine.step();
