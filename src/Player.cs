@@ -249,7 +249,7 @@ public class Player : Entity
 		speed = SPEED * m_gameState.speedMultiplier;
 
 		// initialize step sounds
-		m_stepSounds.inititalize(this);
+		m_stepSounds.initialize(this);
 
 		// The pool is looked up by the prefab's name, so a pool with that exact name must exist.
 		m_floorEffectPool = PoolsManager.Instance[m_floorEffectParticlePrefab.name];

@@ -12,7 +12,7 @@ public class StepSounds : MonoBehaviour
 	private Player m_player;
 	private float m_timer;
 
-	public void inititalize(Player p_player)
+	public void initialize(Player p_player)
 	{
 		m_player = p_player;
 		m_timer = m_stepInterval;
