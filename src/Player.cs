@@ -1121,7 +1121,7 @@ public class Player : Entity
 		}
 	}
 
-	public IEnumerator playWalkThroughDoorAnimation(Vector2 m_doorPosition)
+	public IEnumerator playWalkThroughDoorAnimation(Vector2 p_doorPosition)
 	{
 		m_forceAnimation = true;
 		m_animator.Play("run");
@@ -1131,12 +1131,12 @@ public class Player : Entity
 		// position.
 		while (dist > 0.1f)
 		{
-			position = Vector2.MoveTowards(position, m_doorPosition, 3f * Time.deltaTime);
-			dist = Vector2.Distance(position, m_doorPosition);
+			position = Vector2.MoveTowards(position, p_doorPosition, 3f * Time.deltaTime);
+			dist = Vector2.Distance(position, p_doorPosition);
 			yield return null;
 		}
 
-		position = m_doorPosition;
+		position = p_doorPosition;
 		m_flashlight.setActive(false);
 		m_animator.Play("enter-door");
 	}
