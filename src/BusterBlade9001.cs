@@ -156,7 +156,7 @@ public class BusterBlade9001 : FlashlightEntity {
 		if(m_gameController.currentRoom){
 			bullet = m_gameController.currentRoom.spawnProjectile<Bullet>(m_slashEffectPrefab.gameObject, true);
 		}else{
-			bullet = (Instantiate(m_slashEffectPrefab.transform) as Transform).GetComponent<Bullet>();
+			bullet = Instantiate(m_slashEffectPrefab.transform).GetComponent<Bullet>();
 			bullet.initialize();
 		}
 		bullet.position = m_currentSlashSpawnPoint.position;
