@@ -347,7 +347,7 @@ namespace PlatformerPro {
     /// point is not reset, so a held finger keeps repeating the same direction.
     /// </summary>
     public int getSwipeDirection() {
-      int swipeDirection = 0;
+      int swipeDirection = SwipeDirection.ZERO;
 
       if (UnityEngine.Input.GetMouseButtonDown(0)) {
         fingerStartPos = UnityEngine.Input.mousePosition;
