@@ -138,8 +138,7 @@ public class FireflyLantern : FlashlightEntity
       float slice = 360 / m_orbs.Count * i;
       Firefly firefly = m_orbs [i];
       // Angle in degrees, rounded to whole degrees; at SPEED 180 a full lap takes 2 seconds.
-      Vector3 a = GetCirclePointXY (p_center, radius, Mathf.RoundToInt (slice + (time * speed)));
-      firefly.position = a;
+      firefly.position = GetCirclePointXY (p_center, radius, Mathf.RoundToInt (slice + (time * speed)));
       // Fireflies face the way the hero last faced; skipped in preview where there is no player.
       if(m_player) firefly.rendererScaleX = m_player.character.LastFacedDirection;
     }
