@@ -181,8 +181,8 @@ public class FireflyLantern : FlashlightEntity
     m_orbs = new List<Firefly> ();
 
     for (int i = 0; i < ORB_COUNT; i++) {
-      int a = 120 * i;
-      Vector3 pos = GetCirclePointXY (m_startCenter, 0f, a);
+      int angle = 120 * i;
+      Vector3 pos = GetCirclePointXY (m_startCenter, 0f, angle);
 
       Firefly firefly = m_gameController.currentRoom.spawnEntity<Firefly> (m_orbPrefab);
       firefly.setUpgradeLevel (m_upgradeLevel);
@@ -195,13 +195,13 @@ public class FireflyLantern : FlashlightEntity
   /// <summary>
   /// Angle 0 is straight up and angles grow clockwise, since x uses sin and y uses cos.
   /// </summary>
-  Vector3 GetCirclePointXY (Vector3 c, float radius, int a)
+  Vector3 GetCirclePointXY (Vector3 p_center, float radius, int p_angle)
   {
-    float angle = a;
+    float angle = p_angle;
     Vector3 pos;
-    pos.x = c.x + radius * Mathf.Sin (angle * Mathf.Deg2Rad);
-    pos.y = c.y + radius * Mathf.Cos (angle * Mathf.Deg2Rad);
-    pos.z = c.z;
+    pos.x = p_center.x + radius * Mathf.Sin (angle * Mathf.Deg2Rad);
+    pos.y = p_center.y + radius * Mathf.Cos (angle * Mathf.Deg2Rad);
+    pos.z = p_center.z;
     return pos;
   }
 
@@ -235,16 +235,16 @@ public class FireflyLantern : FlashlightEntity
 
     for (int i = 0; i < ORB_COUNT; i++)
     {
-      int a = 120 * i;
-      Vector3 pos = GetCirclePointXY(center, RADIUS, a);
+      int angle = 120 * i;
+      Vector3 pos = GetCirclePointXY(center, RADIUS, angle);
 
       // Preview orbs are plain children of the lantern rather than room entities, since no room
       // exists in the shop.
-      Transform o = Object.Instantiate(m_orbPrefab.transform);
-      o.SetParent(this.transform);
-      o.position = pos;
+      Transform orb = Object.Instantiate(m_orbPrefab.transform);
+      orb.SetParent(this.transform);
+      orb.position = pos;
 
-      Firefly firefly = o.GetComponent<Firefly>();
+      Firefly firefly = orb.GetComponent<Firefly>();
       firefly.initialize();
 
       m_orbs.Add(firefly);
