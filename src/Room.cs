@@ -168,16 +168,16 @@ public class Room : MonoBehaviour
         return new Vector2(randX, randY);
     }
 
-    public virtual List<FloorSegmentEntity> getRandomFloorTiles(int p_count, List<int> exculdeFloors)
+    public virtual List<FloorSegmentEntity> getRandomFloorTiles(int p_count, List<int> p_excludeFloors)
     {
         // Each pick is uniform over the floors left after exclusions; excluding all four leaves an
         // empty list and Random.Range(0,0) returns 0, so indexing it throws.
         List<int> floorChancesInOrder = new List<int>{0,1,2,3};
         List<FloorSegmentEntity> outputTiles = new List<FloorSegmentEntity>();
 
-        for(int i = 0; i < exculdeFloors.Count; i++)
+        for(int i = 0; i < p_excludeFloors.Count; i++)
         {
-            floorChancesInOrder.Remove(exculdeFloors[i]);
+            floorChancesInOrder.Remove(p_excludeFloors[i]);
         }
 
         for(int i = 0; i < p_count; i++)
