@@ -63,7 +63,7 @@ public class Health : MonoBehaviour {
     }
 
     // Denote the initial damage amount.
-    int damage = (int) (((float) p_damageInfo.amount) * damageMultipliers[p_damageInfo.type]);
+    int damage = (int) (p_damageInfo.amount * damageMultipliers[p_damageInfo.type]);
     // A negative amount or multiplier still does damage and never heals.
     if (damage < 0) {
       damage *= -1;

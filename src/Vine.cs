@@ -29,7 +29,7 @@ public class Vine : Entity {
 		
 
 	public void playExitEffect(Vector2 p_position, float p_scaleX){
-		GameObject effectClone = Instantiate(m_exitEffect) as GameObject;
+		GameObject effectClone = Instantiate(m_exitEffect);
 		effectClone.transform.position = p_position;
 		effectClone.transform.localScale = new Vector3(p_scaleX, 1, 1);
 		// The exit effect is destroyed after 42 seconds.
