@@ -193,9 +193,7 @@ public class NormalRoom : Room
         int randomSpawnerIndex = UnityEngine.Random.Range(0, spawnersWithEntities.Count);
         int randomEntityIndex = UnityEngine.Random.Range(0, spawnersWithEntities[randomSpawnerIndex].m_entitiesByFloor[p_floor].Count);
 
-        Entity entity = spawnersWithEntities[randomSpawnerIndex].m_entitiesByFloor[p_floor][randomEntityIndex];
-
-        return entity;
+        return spawnersWithEntities[randomSpawnerIndex].m_entitiesByFloor[p_floor][randomEntityIndex];
     }
 
     public override void OnSpawnedEntity(Entity p_entity)

@@ -187,8 +187,7 @@ public class Toxomancer : EnemyEntity {
 							if(frame == 19){
 								Utils.setActive(m_tell, false);
 								AudioController.Play("Phantom-Spell");
-								Room r = m_gameController.currentRoom;
-								ToxomancerSkull projectile = r.spawnProjectile<ToxomancerSkull>(m_projectilePrefab.gameObject, true);
+								ToxomancerSkull projectile = m_gameController.currentRoom.spawnProjectile<ToxomancerSkull>(m_projectilePrefab.gameObject, true);
 								projectile.position = spawnPoint;
 								projectile.setFloorTile(m_lingeringFloorSegment);
 								projectile.shootToTarget(m_shootSpeed, shootTarget);
