@@ -114,7 +114,7 @@ public class EntityController : ZennoMexController
 		GameDataEditor.GDEPickupData pickupData = drop.data;
 		PickupEntity entity = m_gameController.currentRoom.spawnEntity<PickupEntity> (pickupData.prefab, true);
 		// Keeps pickups inside the room: x in [-2.125, 2.125], y in [-2.5, 3.125].
-		entity.position = new Vector2(Mathf.Clamp(spawnPosition.x, -2.125f, 2.125f), Mathf.Clamp(spawnPosition.y, -2.5f, 3.125f));
+		entity.position = new Vector2(Mathf.Clamp(spawnPosition.x, Room.MIN_X, Room.MAX_X), Mathf.Clamp(spawnPosition.y, Room.MIN_Y, Room.MAX_Y));
 		entity.setPickupData (pickupData);
 
 		// Small souls fly toward the player at speed 5 along the given direction; every other

@@ -49,10 +49,10 @@ public class HeartContainer : MonoBehaviour {
     HealthData healthData       = p_healthData;
     // Each heart holds 4 points and a partial heart rounds up. For example, maxHealth 10 gives 3
     // heart slots, and armor 5 gives 2.
-    int healthHearts    = healthData.maxHealth / 4;
-    healthHearts        += healthData.maxHealth % 4 > 0 ? 1 : 0;
-    int armorHearts     = healthData.currentArmor / 4;
-    armorHearts         += healthData.currentArmor % 4 > 0 ? 1 : 0;
+    int healthHearts    = healthData.maxHealth / GameSettings.HEART_HEALTH_VALUE;
+    healthHearts        += healthData.maxHealth % GameSettings.HEART_HEALTH_VALUE > 0 ? 1 : 0;
+    int armorHearts     = healthData.currentArmor / GameSettings.HEART_HEALTH_VALUE;
+    armorHearts         += healthData.currentArmor % GameSettings.HEART_HEALTH_VALUE > 0 ? 1 : 0;
     int virtualHearts   = healthHearts + armorHearts;
     // Hearts over the limit of 10 are not drawn, and a count such as "x2" is shown instead. Armor
     // hearts come last, so they are hidden first.
@@ -73,7 +73,7 @@ public class HeartContainer : MonoBehaviour {
       heartView.initialize(heartIterator < healthHearts ? HeartType.HEALTH : HeartType.ARMOR);
 
       // Fill it with hearts!
-      for (int heartFill = 0; heartFill < 4; heartFill++) {
+      for (int heartFill = 0; heartFill < GameSettings.HEART_HEALTH_VALUE; heartFill++) {
         if (heartView.m_heartType == HeartType.HEALTH && currentHealth < healthData.currentHealth) {
           currentHealth++;
           heartView.incrementHeart();

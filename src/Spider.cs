@@ -276,7 +276,7 @@ public class Spider : EnemyEntity {
 		//if direction is to down, the result will be a floor. Jumping up will be a wall.
 		//if direction is to right, the result will be a wall and x as 0.5f
 		//if direction is to left, the result will be a wall and x as 0.5f
-		RaycastHit2D hit = Physics2D.Raycast(position + (p_direction * 0.5f * 0.0625f), p_direction, Mathf.Infinity, m_solidLayer);
+		RaycastHit2D hit = Physics2D.Raycast(position + (p_direction * 0.5f * PIXEL), p_direction, Mathf.Infinity, m_solidLayer);
 		float hitX = 0;
 		float hitY = 0;
 		m_jumpingToWall = false;

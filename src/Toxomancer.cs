@@ -163,7 +163,7 @@ public class Toxomancer : EnemyEntity {
 								m_lingeringFloorSegment.blink(ColorUtils.ToColor("#ffffff"), BlendModes.BlendMode.Overlay);
 								// Above the tile the target is 2/16 over the tile position; below
 								// it the target is 4/16 under it.
-								float yOffset = dir.y < 0 ? 0.0625f * 2f : -0.0625f * 4f;
+								float yOffset = dir.y < 0 ? PIXEL * 2f : -PIXEL * 4f;
 								shootTarget = new Vector2(spawnPoint.x, m_lingeringFloorSegment.position.y + yOffset);
 							}else{
 								// Without a floor tile within one unit the cast is cancelled, but
