@@ -40,7 +40,7 @@ public class PickupSelector : Selectionator.ISelectable
 
         // Example: a medium chance of 0.2 with heartDropMultiplier 1.5 gives 0.3. Keys not listed
         // keep the tier chance unchanged.
-        if (data.Key.Equals("heart") || data.Key.Equals("soulHeart") )
+        if (data.Key.Equals(GDEItemKeys.Pickup_heart) || data.Key.Equals(GDEItemKeys.Pickup_soulHeart) )
         {
             percentSpawned *= gameState.heartDropMultiplier;
         }
