@@ -86,7 +86,7 @@ public class CharmRewardPopup : ViewComponent
 
     public void giveEctoplasm()
     {
-        m_economyController.giveEctoplasmCurrency(m_ectoplasmToGive, "duplicate_charm");
+        m_economyController.giveEctoplasmCurrency(m_ectoplasmToGive, GameSettings.DUPLICATE_CHARM_OBTAINED_ITEM_TYPE);
         EctoplasmCounterView ectoView = FindObjectOfType<EctoplasmCounterView>();
         ectoView.createRewardFlow(m_ectoplasmToGive, m_ectoplasmRect);
     }
