@@ -16,13 +16,13 @@ public class AtomicFenixMX : RegularFlashlight {
 		// Chance in percent; a level outside 1–4 keeps the previous value, which is 0 on a new
 		// instance.
 		if(m_upgradeLevel == (int)GameDataEditor.PowerupLevel.ItemLevel_1){
-			m_dropFlameChance = 15f;
+			m_dropFlameChance = GameSettings.ATOMIC_FENIX_DROP_FIRE_CHANCE_LEVEL_1;
 		}else if(m_upgradeLevel == (int)GameDataEditor.PowerupLevel.ItemLevel_2){
-			m_dropFlameChance = 15f;
+			m_dropFlameChance = GameSettings.ATOMIC_FENIX_DROP_FIRE_CHANCE_LEVEL_2;
 		}else if(m_upgradeLevel == (int)GameDataEditor.PowerupLevel.ItemLevel_3){
-			m_dropFlameChance = 20f;
+			m_dropFlameChance = GameSettings.ATOMIC_FENIX_DROP_FIRE_CHANCE_LEVEL_3;
 		}else if(m_upgradeLevel == (int)GameDataEditor.PowerupLevel.ItemLevel_4){
-			m_dropFlameChance = 25f;
+			m_dropFlameChance = GameSettings.ATOMIC_FENIX_DROP_FIRE_CHANCE_LEVEL_4;
 		}
 	}
 

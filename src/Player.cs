@@ -237,9 +237,9 @@ public class Player : Entity
 		}
 		else
 		{
-			m_health.maxHealth = m_gameState.startingHearts * 4;
+			m_health.maxHealth = m_gameState.startingHearts * GameSettings.HEART_HEALTH_VALUE;
 			m_health.currentHealth = m_health.maxHealth;
-			m_health.currentArmor = m_gameState.startingSoulHearts * 4;
+			m_health.currentArmor = m_gameState.startingSoulHearts * GameSettings.HEART_HEALTH_VALUE;
 		}
 		
 		m_playerData = m_dataController.playerData;
