@@ -96,8 +96,8 @@ public class Health : MonoBehaviour {
   }
 
   /// <summary>
-  /// The same HealthData instance is filled in and returned each time, so callers see it change on
-  /// later calls.
+  /// Fills in the kept HealthData with the current values and returns it. HealthData is a struct, so
+  /// each caller gets its own copy, which later calls do not change.
   /// </summary>
   public HealthData getHealthData() {
     m_healthData.currentHealth  = currentHealth;
